@@ -920,7 +920,7 @@ namespace aldenor.DGM
             footer.AddParagraph("Volumenberechnung nach REB-VB 22.013");
 
             // Create a renderer
-            MigraDoc.Rendering.PdfDocumentRenderer renderer = new MigraDoc.Rendering.PdfDocumentRenderer(true, PdfSharp.Pdf.PdfFontEmbedding.Default);
+            MigraDoc.Rendering.PdfDocumentRenderer renderer = new MigraDoc.Rendering.PdfDocumentRenderer(true);
             renderer.Document = document;
             // Layout and render document to PDF
             renderer.RenderDocument();

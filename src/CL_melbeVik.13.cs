@@ -457,7 +457,7 @@ namespace aldenor.DGM
       style.ParagraphFormat.Alignment = MigraDoc.DocumentObjectModel.ParagraphAlignment.Center;
     }
 
-    private static void Migradoc_AddTab(MigraDoc.DocumentObjectModel.Paragraph _clParagraph, int _n)
+    private static void Migradoc_AddTab(MigraDoc.DocumentObjectModel.Paragraph _clParagraph, int _n = 1)
     {
       for (int i = 0; i < _n; i++)
       {

@@ -611,7 +611,7 @@ namespace aldenor.DGM
           intInd1 = i;
           for (int j = 0; j < Punkte[i].Kanten.Count; ++j)
           {
-            if (Punkte[i].Kanten[j].m_eBruchkante != IsBruchkanteAMSEL.IsBruchkante_FREI)
+            if (Punkte[i].Kanten[j].m_eBruchkante != E_melbeVik_Poly.KEINE_KANTE)
               continue;
             pTeilDR1 = Punkte[i].Kanten[j].Dreieck1;
             pTeilDR2 = Punkte[i].Kanten[j].Dreieck2;

@@ -968,7 +968,7 @@ namespace aldenor.DGM
             }
         }
 
-        public void ErrorMessage(int nError, string csError, DGM_ErrorLevel nError_level, string csText)
+        public void ErrorMessage(int nError, string csError, DGM_ErrorLevel nError_level, string csText = null)
         {
             if (m_ErrorDatei == null) return;
 

@@ -276,6 +276,16 @@ namespace aldenor.DGM
             get { return m_alPunkte.Count; }
         }
 
+        public bool Attributiert
+        {
+            get { return m_alPunkte.Exists(P => P.m_dAttribut != 0); }
+        }
+
+        public List<CL_melbeVik_Punkt>.Enumerator GetEnumerator()
+        {
+            return m_alPunkte.GetEnumerator();
+        }
+
         internal void MinPkt()
         {
            
