@@ -152,4 +152,14 @@ namespace aldenor.DGM
         BLOCK_TXT_OZ = 2,
     }
 
+    #region Fehlernummern der DGM-Bibliothek ( Wert = Nummer des Textes IDS_DGMLIB_<n> )
+    public enum DGMLIB_ERROR
+    {
+        DGMLIB_34044 = 34044,
+        DGMLIB_34046 = 34046,
+        DGMLIB_34051 = 34051,
+        DGMLIB_34059 = 34059,
+    }
+    #endregion
+
 }
