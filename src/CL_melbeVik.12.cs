@@ -919,6 +919,8 @@ namespace aldenor.DGM
             MigraDoc.DocumentObjectModel.HeaderFooter footer = section.Footers.Primary;
             footer.AddParagraph("Volumenberechnung nach REB-VB 22.013");
 
+            // Schriften (außerhalb von Windows nötig)
+            aldenor.DGM.PdfReport.CL_melbeVik_PdfFontResolver.Setzen();
             // Create a renderer
             MigraDoc.Rendering.PdfDocumentRenderer renderer = new MigraDoc.Rendering.PdfDocumentRenderer(true);
             renderer.Document = document;
