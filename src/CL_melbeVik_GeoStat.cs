@@ -405,7 +405,6 @@ namespace aldenor.DGM
                 CL_melbeVik_Punkt src = new CL_melbeVik_Punkt();
 
                 csZeile = GesPktCsv.ReadLine();
-                csZeile = csZeile.Replace(".", ",");
                 p = csZeile.Split(TRENNER, 2);
                 src.m_csPunktNr = p[0].Trim();
 
@@ -1658,7 +1657,7 @@ namespace aldenor.DGM
                 {
                     //linear Gleichungssystem aufstellen und berechnen
                     CalcMatrix(nMode, h_wert, r_wert, z_wert, i, Punkt_anz, Punkt_nr);
-                    bErgebnisPktOk[i] = false;
+                    bErgebnisPktOk[i] = true;
                 }
                 #endregion
             }   //berechne alle Punkte
@@ -2814,7 +2813,7 @@ namespace aldenor.DGM
 
         //substracts the trend, trend parameter can't be changed afterwards 
         //if trend calculation already exist neither Trend_Opti nor Trend_sch is able to overwrite it
-        internal void Trend_Sub(int lAnzPkt, double[] r_wert, double[] h_wert, double[] z_wert)
+        internal void Trend_Sub(int lAnzPkt, double[] h_wert, double[] r_wert, double[] z_wert)
         {
             if (Trend_Exist()) return;
             for (long i = 0; i < lAnzPkt; i++)
@@ -2839,7 +2838,7 @@ namespace aldenor.DGM
 
         //adding the trend, trend parameter can't be changed afterwards 
         //if trend calculation already exist neither Trend_Opti nor Trend_sch is able to overwrite it
-        internal void Trend_Add(long lAnzPkt, double[] r_wert, double[] h_wert, double[] z_wert)
+        internal void Trend_Add(long lAnzPkt, double[] h_wert, double[] r_wert, double[] z_wert)
         {
             if (Trend_Exist()) return;
 

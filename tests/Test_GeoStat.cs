@@ -1,0 +1,160 @@
+using System;
+using System.Globalization;
+using System.IO;
+using Xunit;
+
+namespace aldenor.DGM.Tests
+{
+    // Job 32: Hoehen neuer Punkte aus bekannten Punkten (GeoStat), mit Trendflaeche
+    public class Test_GeoStat
+    {
+        static readonly CultureInfo ci = CultureInfo.InvariantCulture;
+
+        // glatte Flaeche der bekannten Punkte, unabhaengig von y
+        static double Flaeche(double x, double y)
+        {
+            return 50.0 + 0.02 * x + 0.0001 * (x - 1100.0) * (x - 1100.0);
+        }
+
+        // zu berechnende Punkte; G5 liegt auf dem bekannten Punkt 6
+        static readonly double[,] vdGes = { { 1050.5, 2050.25 }, { 1150.0, 2120.0 }, { 1240.0, 2170.5 }, { 1120.0, 2030.0 }, { 1100.0, 2100.0 } };
+
+        // 4 x 3 bekannte Punkte im Abstand 100 m (Nr X Y Z), zu berechnende Punkte (Nr X Y 0)
+        static CL_melbeVik_GeoStat NeuerJob(string csDir, Func<double, double, double> fZ)
+        {
+            using (StreamWriter w = new StreamWriter(Path.Combine(csDir, "Pkt.koo")))
+            {
+                int n = 0;
+                for (double y = 2000.0; y <= 2200.0; y += 100.0)
+                    for (double x = 1000.0; x <= 1300.0; x += 100.0)
+                        w.WriteLine(string.Format(ci, "{0} {1:F3} {2:F3} {3:F4}", ++n, x, y, fZ(x, y)));
+            }
+            using (StreamWriter w = new StreamWriter(Path.Combine(csDir, "Ges.koo")))
+            {
+                for (int i = 0; i < vdGes.GetLength(0); i++)
+                    w.WriteLine(string.Format(ci, "G{0}\t{1:F3}\t{2:F3}\t0.000", i + 1, vdGes[i, 0], vdGes[i, 1]));
+            }
+
+            CL_melbeVik_GeoStat clGeo = new CL_melbeVik_GeoStat(TestHelfer.NeueApp(csDir));
+            clGeo.FileName_Pkt = Path.Combine(csDir, "Pkt.koo");
+            clGeo.FileName_GesPkt = Path.Combine(csDir, "Ges.koo");
+            Assert.True(clGeo.PunkteLesen());
+            Assert.True(clGeo.GesPunkteLesen());
+            return clGeo;
+        }
+
+        // Gauss-Korrelation, Reichweite 1000 m: alle Verfahren liegen dicht an der Flaeche
+        static void Gauss(CL_melbeVik_GeoStat clGeo, int nVerf)
+        {
+            clGeo.Parameter.m_nVerf = nVerf;
+            clGeo.Parameter.m_vnAcft[0] = 2;
+            clGeo.Parameter.m_vdRwMax[0] = 1000.0;
+            clGeo.Parameter.m_vdRwMin[0] = 1000.0;
+        }
+
+        [Theory]
+        [InlineData(1)]
+        [InlineData(2)]
+        [InlineData(3)]
+        public void Job_HoehenInterpolieren(int nVerf)
+        {
+            string csDir = TestHelfer.NeuerOrdner();
+            CL_melbeVik_GeoStat clGeo = NeuerJob(csDir, Flaeche);
+            Gauss(clGeo, nVerf);
+
+            Assert.True(clGeo.BvMuS_Calculate(true));
+            Assert.True(clGeo.GeoStatus_CalculationOk);
+            string csKoo = Path.Combine(csDir, "Erg.koo");
+            Assert.True(clGeo.CreateKooGesDatei(csKoo));
+
+            string[] vcsClc = File.ReadAllLines(Path.Combine(csDir, "Ges.clc"));
+            string[] vcsKoo = File.ReadAllLines(csKoo);
+            Assert.Equal(5, vcsClc.Length);
+            Assert.Equal(5, vcsKoo.Length);
+            for (int i = 0; i < 5; i++)
+            {
+                double dZ = clGeo.GesPunkte[i].Koordinaten.Z;
+                Assert.Equal(vdGes[i, 0], clGeo.GesPunkte[i].Koordinaten.X, 9);
+                Assert.Equal(vdGes[i, 1], clGeo.GesPunkte[i].Koordinaten.Y, 9);
+                Assert.InRange(dZ, Flaeche(vdGes[i, 0], 0) - 0.05, Flaeche(vdGes[i, 0], 0) + 0.05);
+
+                string[] p = vcsKoo[i].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                Assert.Equal("G" + (i + 1), p[0]);
+                Assert.Equal(dZ, double.Parse(p[3], ci), 9);
+                p = vcsClc[i].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                Assert.Equal("G" + (i + 1), p[0]);
+                Assert.Equal(dZ, double.Parse(p[3], ci), 3);
+            }
+            // G5 = Punkt 6: Z des bekannten Punktes
+            Assert.Equal(Flaeche(1100.0, 0), clGeo.GesPunkte[4].Koordinaten.Z, 9);
+        }
+
+        // Trend 1. Ordnung der Flaeche: z = 40 + 0.03 x (Ausgleich von 0.0001 (x-1100)^2 ueber x = 1000..1300)
+        [Fact]
+        public void Trend_BerechnenSpeichernLaden()
+        {
+            string csDir = TestHelfer.NeuerOrdner();
+            CL_melbeVik_GeoStat clGeo = NeuerJob(csDir, Flaeche);
+
+            Assert.True(clGeo.Trend_Sch());
+            Assert.Equal(896, clGeo.Trend.m_nMaske);
+            Assert.Equal(1, clGeo.Trend.m_nOrdnung);
+            Assert.Equal(40.0, clGeo.Trend.m_vdA[0], 6);
+            Assert.Equal(0.0, clGeo.Trend.m_vdA[1], 9);
+            Assert.Equal(0.03, clGeo.Trend.m_vdA[2], 9);
+
+            // y ohne Einfluss: die Optimierung laesst a1 fort
+            clGeo.Trend.m_dAlpha = 5.0;
+            Assert.True(clGeo.Trend_Opti());
+            Assert.Equal(640, clGeo.Trend.m_nMaske);
+            Assert.Equal(0.0, clGeo.Trend.m_vdA[1]);
+            Assert.Equal(100, new FileInfo(Path.Combine(csDir, "Pkt.trd")).Length);
+
+            CL_melbeVik_GeoStat clGeo2 = NeuerJob(csDir, Flaeche);
+            Assert.True(clGeo2.Trend_Load());
+            Assert.Equal(640, clGeo2.Trend.m_nMaske);
+            Assert.Equal(1, clGeo2.Trend.m_nOrdnung);
+            Assert.Equal(5.0, clGeo2.Trend.m_dAlpha);
+            for (int i = 0; i < 10; i++)
+                Assert.Equal(clGeo.Trend.m_vdA[i], clGeo2.Trend.m_vdA[i]);
+
+            // Rechnen mit dem geladenen Trend
+            clGeo2.Parameter.m_nVerf = 2;
+            Assert.True(clGeo2.Calculate(false));
+            for (int i = 0; i < 5; i++)
+                Assert.InRange(clGeo2.GesPunkte[i].Koordinaten.Z, Flaeche(vdGes[i, 0], 0) - 0.5, Flaeche(vdGes[i, 0], 0) + 0.5);
+        }
+
+        [Fact]
+        public void Fehlerfaelle()
+        {
+            // unbekanntes Verfahren
+            CL_melbeVik_GeoStat clGeo = NeuerJob(TestHelfer.NeuerOrdner(), Flaeche);
+            clGeo.Parameter.m_nVerf = 4;
+            Assert.False(clGeo.Calculate(false));
+
+            // alle Hoehen gleich: keine Streuung
+            clGeo = NeuerJob(TestHelfer.NeuerOrdner(), (x, y) => 100.0);
+            Assert.False(clGeo.Calculate(false));
+            Assert.False(clGeo.GeoStatus_CalculationOk);
+
+            // bekannter Punkt doppelt
+            clGeo = NeuerJob(TestHelfer.NeuerOrdner(), Flaeche);
+            clGeo.AddPunkt(new aldenor.GEO.Point3D(1000.005, 2000.0, 60.0), "13");
+            Assert.False(clGeo.Calculate(false));
+
+            // kein bekannter Punkt im Suchradius: nur G5 (auf Punkt 6) gilt als berechnet
+            string csDir = TestHelfer.NeuerOrdner();
+            clGeo = NeuerJob(csDir, Flaeche);
+            clGeo.Parameter.m_nVerf = 3;
+            clGeo.Parameter.m_dSrad = 1.0;
+            Assert.True(clGeo.Calculate(false));
+            Assert.True(clGeo.CreateKooGesDatei(Path.Combine(csDir, "Erg.koo")));
+            Assert.StartsWith("G5 ", Assert.Single(File.ReadAllLines(Path.Combine(csDir, "Erg.koo"))));
+
+            // Trendoptimierung ohne Ordnung
+            clGeo.Trend.m_nOrdnung = 0;
+            Assert.False(clGeo.Trend_Opti());
+        }
+    }
+}
