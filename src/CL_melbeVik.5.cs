@@ -888,7 +888,9 @@ namespace aldenor.DGM
                                      out string csErrorMessage)
         {
             // array are in netz-coordinates
+            System.IO.StreamWriter clErrorDatei = m_ErrorDatei;    // geöffnetes Protokoll behalten
             Initialize();
+            m_ErrorDatei = clErrorDatei;
 
             csErrorMessage = string.Empty;
 
