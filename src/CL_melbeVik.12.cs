@@ -344,7 +344,7 @@ namespace aldenor.DGM
                     if (csLine_49.Length > 0)
                     {
                         csPkt = getNextDataColumn(ref csLine_49, 8);
-                        nIndToken[i] = m_clPunkte.IndexNrSorted(csPkt, out bFound);
+                        nIndToken[i] = m_clPunkte.IndexNrSorted(csPkt.ToUpper(), out bFound);
                         if (csLine_49.Length > 0)
                             csLine_49 = csLine_49.Substring(2);
                     }
@@ -352,7 +352,7 @@ namespace aldenor.DGM
                         nIndToken[i] = -1;
                 }
 
-                if (!csLetzteSatzKenn.Equals(csSatzKenn))
+                if (!csLetzteSatzKenn.Equals(csSatzKenn) || clBruchKante == null)
                 {
                     csLetzteSatzKenn = csSatzKenn;
 
@@ -393,6 +393,7 @@ namespace aldenor.DGM
                 clBruchKante.Extremwerte(Punkte);
                 m_clBrks.Add(clBruchKante);
             }
+            m_bMit_Bruchkanten = m_clBrks.Count > 0;
 
             m_clPunkte.PurgeSortPktNr();
             sr.Close();
@@ -630,8 +631,8 @@ namespace aldenor.DGM
                 csLine = String.Format("49   A    {0, 2:D}", iCountLineAL);
                 while (iI < iCountPoints && vi < 7)
                 {
-                    if (vi == 0)
-                        csLine += " ";
+                    if (vi > 0)
+                        csLine += "  ";
                     csPunktnummer = String.Format("AL{0}", iI + 1);
                     csLine = String.Format("{0}{1, 8}", csLine, csPunktnummer);
                     vi++;
