@@ -261,7 +261,7 @@ namespace aldenor.DGM
       string csLine = string.Empty;
       string[] lisTokenTable = null;
       char[] DelimiterChars = { ' ', '\t' };
-      bool bGotData = false;
+      bool bGotData = true;
       int ind;
       FileName_Pkt = Path.ChangeExtension(csFilename, ".koo");
       try
@@ -381,7 +381,7 @@ namespace aldenor.DGM
       clFile.WriteLine(string.Format(cul, "# {0:ddd MMM dd HH:mm:ss CEST yyyy}", DateTime.Now));
       clFile.WriteLine("# " + BaseName);
       int lLines = 0;
-      for (int i = 0; i < m_clBrks.Count; i++) lLines += m_clBrks[i].Count;
+      for (int i = 0; i < m_clBrks.Count; i++) lLines += m_clBrks[i].Count - 1;
       clFile.WriteLine(string.Format(cul, "{0} {1} 0 0 0", m_clPunkte.Count, lLines + m_clDreieck.Count));
       for (int i = 0; i < m_clPunkte.Count; i++)
       {
