@@ -265,11 +265,11 @@ namespace aldenor.DGM
                 if (clReader != null)
                 {
                     str = "";
-                    char[] buffer = clReader.ReadChars(0x12);
+                    char[] buffer = clReader.ReadChars(0x13);
                     str = new string(buffer);
                     if (str.StartsWith(csDgmMTQversion))
                     {
-                        num = int.Parse(str.Substring(11, 3));
+                        num = int.Parse(str.Substring(12, 3));
                     }
                     if (num < 1)
                     {
