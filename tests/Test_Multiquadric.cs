@@ -60,5 +60,45 @@ namespace aldenor.DGM.Tests
             Assert.Equal("P0001/0003 ;           0.000 ;          20.000 ;    101.000", vcsZeilen[6]);
             Assert.Equal("P0003/0003 ;          20.000 ;          20.000 ;    103.000", vcsZeilen[8]);
         }
+
+        [Fact]
+        public void DoppelterPunkt_MatrixSingulaer_BisDoppeltePunkteEntferntSind()
+        {
+            string csDir = TestHelfer.NeuerOrdner();
+            CL_melbeVik_MULTIQUADRIC clMtq = NeueMtq(csDir, out CL_melbeVik_App clApp);
+            Assert.True(clMtq.PunkteLesen());
+            Assert.True(clMtq.AddPunkt("P10", new Point3D(10.0, 10.0, 101.5)));
+
+            Assert.True(clMtq.OpenErrorDatei("MTQ"));
+            Assert.NotEqual(0, clMtq.Berechnen(0.6));
+            clMtq.CloseErrorDatei("MTQ");
+            Assert.Contains("singulär", File.ReadAllText(Path.Combine(csDir, "ebene.dge")));
+
+            Assert.True(clMtq.CheckIdentPkt(0.1));
+            Assert.True(clMtq.DelDoppeltePunkte());
+            Assert.Equal(9, clMtq.CountPoints);
+            Assert.Equal(0, clMtq.Berechnen(0.6));
+            Assert.Equal(101.5, clMtq.Interpolieren(new Point3D(10.0, 10.0, 0.0)), 6);
+        }
+
+        [Fact]
+        public void Laden_FremdeDateiOderUnbekannteVersion_False()
+        {
+            string csDir = TestHelfer.NeuerOrdner();
+            CL_melbeVik_MULTIQUADRIC clMtq = NeueMtq(csDir, out CL_melbeVik_App clApp);
+            string csMtq = Path.Combine(csDir, "ebene.mtq");
+
+            File.Copy(Path.Combine(csDir, "ebene.koo"), csMtq);
+            Assert.False(clMtq.Load());
+
+            using (BinaryWriter clWriter = new BinaryWriter(new FileStream(csMtq, FileMode.Create)))
+            {
+                clWriter.Write("CYNETO-MTQ V003.00\0".ToCharArray());
+                clWriter.Write(0.6);
+                clWriter.Write(0);
+            }
+            Assert.False(clMtq.Load());
+            Assert.Equal(0, clMtq.CountPoints);
+        }
     }
 }
