@@ -225,7 +225,7 @@ namespace aldenor.DGM
 
             if (m_eDefType == E_ContourDefType.Absolut)
             {// Contourwert == gesuchter Wert
-                for (int i = 0; i < m_alStyles.Count - 1; i++)
+                for (int i = 0; i < m_alStyles.Count; i++)
                 {
                     if (this[i].Step == dZaktuell)
                         return i;
@@ -245,7 +245,7 @@ namespace aldenor.DGM
 
                 ////wenn ein Contourwert gleich 0 ist, dann Index des Styles des Contourwertes 0 ermitteln
                 nIndexNull = -1;
-                for (int i = 0; i < m_alStyles.Count - 1; i++)
+                for (int i = 0; i < m_alStyles.Count; i++)
                 {
                     if (this[i].Step == 0)
                     {
@@ -261,7 +261,7 @@ namespace aldenor.DGM
                 ////Wert < 0
                 else if (dZaktuell < 0.0 && this[0].Step < 0.0)
                 {
-                    for (int i = 0; i < m_alStyles.Count - 1; i++)
+                    for (int i = 0; i < m_alStyles.Count; i++)
                     {
                         if (this[i].Step >= 0.0)
                             break;

@@ -834,7 +834,7 @@ namespace aldenor.DGM
                             }
 
                             if (int.TryParse(vArray[ii++], out nWert))
-                                clFmt.m_bKzInclKoordinaten = nWert != 0;
+                                clFmt.m_bMitKzPolyline = nWert != 0;
 
                             if (int.TryParse(vArray[ii++], out nWert))
                                 clFmt.m_bKzInclKoordinaten = nWert != 0;

@@ -141,7 +141,7 @@ namespace aldenor.DGM
                         m_ePosPktNr = eDGM_PntSymAttrPosition.A1;
                         break;
                     case "A2":
-                        m_ePosPktNr = eDGM_PntSymAttrPosition.A1;
+                        m_ePosPktNr = eDGM_PntSymAttrPosition.A2;
                         break;
                     case "UR":
                         m_ePosPktNr = eDGM_PntSymAttrPosition.UR;
@@ -162,7 +162,7 @@ namespace aldenor.DGM
                         m_ePosHoehe = eDGM_PntSymAttrPosition.A1;
                         break;
                     case "A2":
-                        m_ePosHoehe = eDGM_PntSymAttrPosition.A1;
+                        m_ePosHoehe = eDGM_PntSymAttrPosition.A2;
                         break;
                     case "UR":
                         m_ePosHoehe = eDGM_PntSymAttrPosition.UR;
@@ -243,7 +243,7 @@ namespace aldenor.DGM
                 return clSyt;
             }
 
-            csFileName = Path.Combine(csUserIniPath, Properties.melbeVikRes.File_ALDENOR_INI);
+            csFileName = Path.Combine(csUserIniPath, Properties.melbeVikRes.File_aldenorSymSyt);
             clSyt = new CL_melbeVik_PointSymbolContainer();
             clSyt.LoadFromSytFile(csFileName);
             return clSyt;

@@ -43,8 +43,7 @@ namespace aldenor
                 if (System.IO.File.Exists (csPfad) == true)
                 {
                     clDefaults = CL_melbeVik_Defaults.Deserialize (csPfad);
-                    clDgmApplication.CopyDefaults (clDefaults);
-                    if (clDefaults != null) return clDefaults;
+                    if (clDefaults != null) { clDgmApplication.CopyDefaults (clDefaults); return clDefaults; }
                 }
 
                 // ---------------------------------------
@@ -55,7 +54,7 @@ namespace aldenor
                 clDefaults.LoadFromIniFile (csPfad);
                 csPfad = clDgmApplication.FileNameAtUserIniPath (Properties.melbeVikRes.DGM_XINI);
                 clDefaults.Serialize (csPfad);
-
+                clDgmApplication.CopyDefaults (clDefaults);
                 return clDefaults;
             }
 
