@@ -196,6 +196,27 @@ namespace aldenor.DGM.Tests
         }
 
         [Fact]
+        public void Job36_Symboldateien_ImIniOrdnerGefunden()
+        {
+            string csDir = IniOrdner("aldenorSym.syt");
+            CL_melbeVik_App clApp = TestHelfer.NeueApp(csDir);
+            var clFmt = new CL_melbeVik_FileFormat();
+            // nur Dateiname: wird im Ini-Ordner gesucht
+            Assert.True(clFmt.CheckSymbolFile(clApp, false, false));
+            Assert.Equal(Path.Combine(csDir, "aldenorSym.syt"), clFmt.SymbolTableFileName);
+            // fehlende Tabelle: ohne Vorgabe false, mit Vorgabe die Standardtabelle
+            clFmt.SymbolTableFileName = "fehlt.syt";
+            Assert.False(clFmt.CheckSymbolFile(clApp, false, false));
+            Assert.True(clFmt.CheckSymbolFile(clApp, true, false));
+            Assert.Equal(Path.Combine(csDir, "aldenorSym.syt"), clFmt.SymbolTableFileName);
+
+            File.WriteAllText(Path.Combine(csDir, "BAUM_SYM.dxf"), "");
+            Assert.True(clFmt.CheckFilePunktsymbol(csDir, "BAUM_SYM", out string csSymDatei));
+            Assert.Equal(Path.Combine(csDir, "BAUM_SYM.dxf"), csSymDatei);
+            Assert.False(clFmt.CheckFilePunktsymbol(csDir, "SCHACHT", out csSymDatei));
+        }
+
+        [Fact]
         public void Job37_Farbskala_FarbenUndSerialisieren()
         {
             var clFarben = new CL_melbeVik_ColorScaleContainer();
