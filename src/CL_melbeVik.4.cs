@@ -673,7 +673,7 @@ namespace aldenor.DGM
 					{
 						//finde Nachbardreieck
 						CL_melbeVik_TRIANG pclUseless = m_clPunkte.Dreieck2( pclDreieck, Swap1, Swap2 );
-						if(Triang >= 0)
+						if(pclUseless != null)
 						{
 							//auch nachher noch Fallinie ?
 							Triang = pclUseless.Index3( Swap1, Swap2 );
