@@ -329,7 +329,7 @@ namespace aldenor.DGM
 
             // insert the points of the other dgm into this dgm
             ptArr = clDgm2.m_clPunkte.ToArray();
-            InsertPunkteVektor(ptArr, clDgm2.m_clPunkte.Count);
+            InsertPunkteVektor_DgmOhneRand(ptArr, clDgm2.m_clPunkte.Count);
 
             CheckSwapAkima(nMaxLoops);
 
