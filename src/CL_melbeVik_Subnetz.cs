@@ -35,21 +35,23 @@ namespace aldenor.DGM
                 lIndSubNetPkt = aFeld[lIndaPkt];
                 aInvers[lIndSubNetPkt] = lIndaPkt;
 
-                for (int lIndaKante = 0; lIndaKante < clPkt.m_clKanten.Count; lIndaKante++)
+                // Nachbarpunkte: die Kanten liegen nur beim kleineren Punktindex, daher ueber die Dreiecke des Punktes
+                for (int lIndaDreieck = 0; lIndaDreieck < m_clDreieck.Count; lIndaDreieck++)
                 {
-                    CL_melbeVik_Kante clAktKante = clPkt.m_clKanten[lIndaKante];
-                    int lIndSubNetPkt2 = aFeld[clAktKante.IndexPkt2];
-                    if (lIndSubNetPkt2 < 0)
+                    CL_melbeVik_TRIANG clAktDreieck = m_clDreieck[lIndaDreieck];
+                    if (clAktDreieck.m_lIndPkt1 != lIndaPkt && clAktDreieck.m_lIndPkt2 != lIndaPkt && clAktDreieck.m_lIndPkt3 != lIndaPkt) continue;
+                    foreach (int lIndaPkt2 in new int[] { clAktDreieck.m_lIndPkt1, clAktDreieck.m_lIndPkt2, clAktDreieck.m_lIndPkt3 })
                     {
-                        clSubNetPkt = AddPointToSubNet(clSubNetDgm, m_clPunkte[clAktKante.IndexPkt2], clAktKante.IndexPkt2, aFeld);
-                        lIndSubNetPkt2 = aFeld[clAktKante.IndexPkt2];
-                        aInvers[lIndSubNetPkt2] = clAktKante.IndexPkt2;
+                        if (aFeld[lIndaPkt2] >= 0) continue;
+                        clSubNetPkt = AddPointToSubNet(clSubNetDgm, m_clPunkte[lIndaPkt2], lIndaPkt2, aFeld);
+                        aInvers[aFeld[lIndaPkt2]] = lIndaPkt2;
                     }
                 }  
                 lIndaPkt++;
             } // while
 
-            // Zweiter Lauf: Schliessende Kanten sichern
+            // Zweiter Lauf: Schliessende Kanten sichern (jedes Dreieck nur einmal, an allen seinen Kanten dasselbe)
+            System.Collections.Generic.Dictionary<CL_melbeVik_TRIANG, CL_melbeVik_TRIANG> dicDreiecke = new System.Collections.Generic.Dictionary<CL_melbeVik_TRIANG, CL_melbeVik_TRIANG>();
             lIndSubNetPkt = 0;
             while (lIndSubNetPkt < clSubNetDgm.m_clPunkte.Count)
             {
@@ -84,26 +86,35 @@ namespace aldenor.DGM
                                 int lIndTriag11 = aFeld[clAktKante.m_clTriag1.m_lIndPkt1];
                                 int lIndTriag12 = aFeld[clAktKante.m_clTriag1.m_lIndPkt2];
                                 int lIndTriag13 = aFeld[clAktKante.m_clTriag1.m_lIndPkt3];
-                                if (lIndTriag11 >= 0 && lIndTriag12 >= 0 && lIndTriag13 >= 0)
+                                CL_melbeVik_TRIANG clTriagSubNet;
+                                if (!dicDreiecke.TryGetValue(clAktKante.m_clTriag1, out clTriagSubNet) &&
+                                    lIndTriag11 >= 0 && lIndTriag12 >= 0 && lIndTriag13 >= 0)
                                 {
-                                    CL_melbeVik_TRIANG clTriagSubNet = new CL_melbeVik_TRIANG(
+                                    clTriagSubNet = new CL_melbeVik_TRIANG(
                                         lIndTriag11, lIndTriag12, lIndTriag13);
-                                    clNewKante.m_clTriag1 = clTriagSubNet;
                                     clSubNetDgm.m_clDreieck.Add(clTriagSubNet);
+                                    dicDreiecke.Add(clAktKante.m_clTriag1, clTriagSubNet);
                                 }
+                                clNewKante.m_clTriag1 = clTriagSubNet;
                             }
                             if (clAktKante.m_clTriag2 != null)
                             {
                                 int lIndTriag21 = aFeld[clAktKante.m_clTriag2.m_lIndPkt1];
                                 int lIndTriag22 = aFeld[clAktKante.m_clTriag2.m_lIndPkt2];
                                 int lIndTriag23 = aFeld[clAktKante.m_clTriag2.m_lIndPkt3];
-                                if (lIndTriag21 >= 0 && lIndTriag22 >= 0 && lIndTriag23 >= 0)
+                                CL_melbeVik_TRIANG clTriagSubNet;
+                                if (!dicDreiecke.TryGetValue(clAktKante.m_clTriag2, out clTriagSubNet) &&
+                                    lIndTriag21 >= 0 && lIndTriag22 >= 0 && lIndTriag23 >= 0)
                                 {
-                                    CL_melbeVik_TRIANG clTriagSubNet = new CL_melbeVik_TRIANG(
+                                    clTriagSubNet = new CL_melbeVik_TRIANG(
                                         lIndTriag21, lIndTriag22, lIndTriag23);
+                                    clSubNetDgm.m_clDreieck.Add(clTriagSubNet);
+                                    dicDreiecke.Add(clAktKante.m_clTriag2, clTriagSubNet);
+                                }
+                                if (clTriagSubNet != null)
+                                {
                                     if (clNewKante.m_clTriag1 == null) clNewKante.m_clTriag1 = clTriagSubNet;
                                     else clNewKante.m_clTriag2 = clTriagSubNet;
-                                    clSubNetDgm.m_clDreieck.Add(clTriagSubNet);
                                 }
                             }
                             clNewKante.m_bTempIgnore = false;
