@@ -172,7 +172,7 @@ namespace aldenor.DGM
       //
       // Suche
       //
-      for (int k = nIndexMin; k < nIndexMax - 1; k++)
+      for (int k = nIndexMin; k < nIndexMax; k++)
       {
         clTriang = m_clDreieck[m_clDreieck.m_liSortList[k].m_lTriang];
 

@@ -347,11 +347,12 @@ namespace aldenor.DGM
         nIndexMax = nIndFound + 1;
 
       m_liSortList.Sort(nIndexMin, nIndexMax - nIndexMin, new CL_melbeVik_TRIANG_MaxAngleComparer());
-      nIndFound = m_liSortList.FindLastIndex(nIndexMin, nIndexMax - nIndexMin, x => x.dAngleMax < dRiWkl);
+      nIndFound = m_liSortList.FindLastIndex(nIndexMax - 1, nIndexMax - nIndexMin, x => x.dAngleMax < dRiWkl);
       if (nIndFound >= 0)
         nIndexMin = nIndFound;
 
       m_liSortList.Sort(nIndexMin, nIndexMax - nIndexMin, new CL_melbeVik_TRIANG_MinAngleComparer());
+      nIndFound = m_liSortList.FindIndex(nIndexMin, nIndexMax - nIndexMin, x => x.dAngleMin >= dRiWkl);
       if (nIndFound >= 0)
         nIndexMax = nIndFound + 1;
       }
