@@ -124,15 +124,15 @@ namespace aldenor.DGM
       iInd0 = m_clRand[iIndLast];
       iInd1 = m_clRand[iIndLast + 1];
 
-      if (m_clPunkte[iInd0].m_dKoord.Z > ptL.Z || m_clPunkte[iInd1].m_dKoord.Z < ptL.Z)
+      if (m_clPunkte[iInd0].m_dKoord.Z > dZaktuell || m_clPunkte[iInd1].m_dKoord.Z < dZaktuell)
         iDir = -1;
 
       int indStart = iIndLast + 1;
-      int indEnde = iIndFirst;
+      int indEnde = iIndFirst + 1;
       if (iDir == -1)
       {
         indStart = iIndLast;
-        indEnde = iIndFirst + 1;
+        indEnde = iIndFirst;
       }
       i = indStart;
 
@@ -143,9 +143,9 @@ namespace aldenor.DGM
 
         i += iDir;
         if (i < 0)
-          i = m_clRand.Count - 1;
+          i = m_clRand.Count - 2;
         if (i >= m_clRand.Count)
-          i = 0;
+          i = 1;
 
         if (i == indEnde)
           break;
