@@ -25,5 +25,24 @@ namespace aldenor.DGM.Tests
         {
             return new CL_melbeVik_App(typeof(CL_melbeVik_App).Assembly.Location, csIniDir);
         }
+
+        // Testdatei in einen leeren Ordner kopieren; Rückgabe: Pfad der Kopie.
+        public static string Kopie(string csName)
+        {
+            string csDatei = Path.Combine(NeuerOrdner(), Path.GetFileName(csName));
+            File.Copy(Daten(csName), csDatei);
+            return csDatei;
+        }
+
+        // KOO (+BRK/RND daneben) lesen und triangulieren, wie ein aufrufendes Programm es tut.
+        public static CL_melbeVik Dgm(string csKoo, bool bTriangulieren = true)
+        {
+            CL_melbeVik clDgm = new CL_melbeVik(NeueApp(Path.GetDirectoryName(csKoo)));
+            clDgm.FileName_Pkt = csKoo;
+            clDgm.ExistRndBrkFiles();
+            Assert.True(clDgm.LoadAndPrepareData());
+            if (bTriangulieren) Assert.True(clDgm.DoTriangulation(false));
+            return clDgm;
+        }
     }
 }

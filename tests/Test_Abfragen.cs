@@ -18,17 +18,11 @@ namespace aldenor.DGM.Tests
         // ebene.koo (7 Punkte auf der Ebene, 8 Dreiecke) in einen leeren Ordner kopieren, optional mit BRK, und triangulieren
         internal static CL_melbeVik Ebene(out string csDir, string csBrk = null)
         {
-            csDir = TestHelfer.NeuerOrdner();
-            string csKoo = Path.Combine(csDir, "ebene.koo");
-            File.Copy(TestHelfer.Daten("abfragen/ebene.koo"), csKoo);
+            string csKoo = TestHelfer.Kopie("abfragen/ebene.koo");
+            csDir = Path.GetDirectoryName(csKoo);
             if (csBrk != null)
                 File.WriteAllText(Path.Combine(csDir, "ebene.brk"), csBrk);
-
-            CL_melbeVik clDgm = new CL_melbeVik(TestHelfer.NeueApp(csDir));
-            clDgm.FileName_Pkt = csKoo;
-            clDgm.ExistRndBrkFiles();
-            Assert.True(clDgm.LoadAndPrepareData() && clDgm.DoTriangulation(false));
-            return clDgm;
+            return TestHelfer.Dgm(csKoo);
         }
 
         private static CL_aldenorProfilePoly Spur(params double[] vdXY)

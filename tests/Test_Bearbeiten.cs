@@ -11,15 +11,7 @@ namespace aldenor.DGM.Tests
     {
         private static CL_melbeVik NeuesDgm(string csKoo, bool bTriangulieren = true)
         {
-            string csDir = TestHelfer.NeuerOrdner();
-            string csDatei = Path.Combine(csDir, csKoo);
-            File.Copy(TestHelfer.Daten("edit/" + csKoo), csDatei);
-            CL_melbeVik clDgm = new CL_melbeVik(TestHelfer.NeueApp(csDir));
-            clDgm.FileName_Pkt = csDatei;
-            clDgm.ExistRndBrkFiles();
-            Assert.True(clDgm.LoadAndPrepareData());
-            if (bTriangulieren) Assert.True(clDgm.DoTriangulation(false));
-            return clDgm;
+            return TestHelfer.Dgm(TestHelfer.Kopie("edit/" + csKoo), bTriangulieren);
         }
 
         private static PolyLine3D Linie(bool bClosed, params double[] vXY)

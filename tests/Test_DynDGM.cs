@@ -15,15 +15,7 @@ namespace aldenor.DGM.Tests
 
         private static CL_melbeVik NeuesDgm(string csKoo)
         {
-            string csDir = TestHelfer.NeuerOrdner();
-            string csDatei = Path.Combine(csDir, csKoo);
-            File.Copy(TestHelfer.Daten("edit/" + csKoo), csDatei);
-            CL_melbeVik clDgm = new CL_melbeVik(TestHelfer.NeueApp(csDir));
-            clDgm.FileName_Pkt = csDatei;
-            clDgm.ExistRndBrkFiles();
-            Assert.True(clDgm.LoadAndPrepareData());
-            Assert.True(clDgm.DoTriangulation(false));
-            return clDgm;
+            return TestHelfer.Dgm(TestHelfer.Kopie("edit/" + csKoo));
         }
 
         // Straßenpunkte wie ein aufrufendes Programm nacheinander übergeben; Ergebnisse je Station

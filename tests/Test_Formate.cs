@@ -15,10 +15,7 @@ namespace aldenor.DGM.Tests
         {
             File.Copy(TestHelfer.Daten("formate/gel.koo"), Path.Combine(csDir, "gel.koo"));
             File.Copy(TestHelfer.Daten("formate/gel.brk"), Path.Combine(csDir, "gel.brk"));
-            CL_melbeVik clDgm = new CL_melbeVik(TestHelfer.NeueApp(csDir));
-            clDgm.FileName_Pkt = Path.Combine(csDir, "gel.koo");
-            clDgm.ExistRndBrkFiles();
-            Assert.True(clDgm.LoadAndPrepareData() && clDgm.DoTriangulation(false));
+            CL_melbeVik clDgm = TestHelfer.Dgm(Path.Combine(csDir, "gel.koo"));
             Assert.Equal(4, clDgm.Dreiecke.Count);
             return clDgm;
         }
