@@ -19,17 +19,6 @@ namespace aldenor.DGM.Tests
             return Path.Combine(csDir, csName + ".koo");
         }
 
-        // KOO (+BRK/RND) lesen und triangulieren, wie ein aufrufendes Programm es tut.
-        private static CL_melbeVik Triangulieren(string csKoo, out bool bOk, bool bAttribute = false)
-        {
-            CL_melbeVik clDgm = new CL_melbeVik(TestHelfer.NeueApp(Path.GetDirectoryName(csKoo)));
-            clDgm.FileName_Pkt = csKoo;
-            clDgm.ExistRndBrkFiles();
-            clDgm.MitAttributen = bAttribute;
-            bOk = clDgm.LoadAndPrepareData() && clDgm.DoTriangulation(false);
-            return clDgm;
-        }
-
         // Dreiecke als sortierte Punktnummern-Tripel
         private static List<string> Dreiecke(CL_melbeVik clDgm)
         {
@@ -99,9 +88,7 @@ namespace aldenor.DGM.Tests
         {
             string csKoo = Kopieren("beispiel", ".koo", ".brk", ".rnd");
 
-            bool bOk;
-            CL_melbeVik clDgm = Triangulieren(csKoo, out bOk);
-            Assert.True(bOk);
+            CL_melbeVik clDgm = TestHelfer.Dgm(csKoo);
             Assert.True(clDgm.MitBruchkanten && clDgm.MitAussenrand);
             Assert.Equal(DGM_Result.OK, clDgm.SaveDgmToFile());
 
@@ -123,9 +110,7 @@ namespace aldenor.DGM.Tests
             File.AppendAllText(csKoo, "14 1050.00 2055.05 108.30\n");                 // 5 cm neben Punkt 13
             File.WriteAllText(Path.ChangeExtension(csKoo, ".brk"), "9\n14\n11\n*\n");
 
-            bool bOk;
-            CL_melbeVik clDgm = Triangulieren(csKoo, out bOk);
-            Assert.True(bOk);
+            CL_melbeVik clDgm = TestHelfer.Dgm(csKoo);
             Assert.Equal(13, clDgm.CountPoints);
             Assert.Equal(16, Dreiecke(clDgm).Count);
 
@@ -283,9 +268,7 @@ namespace aldenor.DGM.Tests
         public void Job06_Dg1_V6_V5_Laden()
         {
             string csKoo = Kopieren("beispiel", ".koo", ".brk", ".rnd");
-            bool bOk;
-            CL_melbeVik clDgm = Triangulieren(csKoo, out bOk);
-            Assert.True(bOk);
+            CL_melbeVik clDgm = TestHelfer.Dgm(csKoo);
             string csDg1 = Path.ChangeExtension(csKoo, ".dg1");
 
             Assert.Equal(DGM_Result.OK, clDgm.SaveDgmToFile());
@@ -315,9 +298,7 @@ namespace aldenor.DGM.Tests
         public void Job06_SaveTemp_RestoreTemp()
         {
             string csKoo = Kopieren("beispiel", ".koo", ".brk", ".rnd");
-            bool bOk;
-            CL_melbeVik clDgm = Triangulieren(csKoo, out bOk);
-            Assert.True(bOk);
+            CL_melbeVik clDgm = TestHelfer.Dgm(csKoo);
 
             string csTemp = clDgm.SaveTemp();
             try
@@ -342,9 +323,10 @@ namespace aldenor.DGM.Tests
         public void Job07_Dg3_Massendifferenz_DeltaHoehe()
         {
             string csKoo = Kopieren("dg3", ".koo");
-            bool bOk;
-            CL_melbeVik clDgm = Triangulieren(csKoo, out bOk, true);
-            Assert.True(bOk);
+            CL_melbeVik clDgm = new CL_melbeVik(TestHelfer.NeueApp(Path.GetDirectoryName(csKoo)));
+            clDgm.FileName_Pkt = csKoo;
+            clDgm.MitAttributen = true;    // 5. Spalte = Horizont 2
+            Assert.True(clDgm.LoadAndPrepareData() && clDgm.DoTriangulation(false));
             Assert.Equal(4, Dreiecke(clDgm).Count);
 
             // DG3 im Format V5 und V6
@@ -381,9 +363,7 @@ namespace aldenor.DGM.Tests
         public void Job08_Textausgaben()
         {
             string csKoo = Kopieren("beispiel", ".koo", ".brk", ".rnd");
-            bool bOk;
-            CL_melbeVik clDgm = Triangulieren(csKoo, out bOk);
-            Assert.True(bOk);
+            CL_melbeVik clDgm = TestHelfer.Dgm(csKoo);
 
             // KOO einzeln
             string csDir2 = TestHelfer.NeuerOrdner();
@@ -396,8 +376,7 @@ namespace aldenor.DGM.Tests
             clDgm.SaveKooBrkRnd();
             Assert.Equal(new[] { "9", "13", "11" }, File.ReadAllLines(Path.ChangeExtension(csKoo2, ".brk")));
             Assert.Equal(9, File.ReadAllLines(Path.ChangeExtension(csKoo2, ".rnd")).Length);   // geschlossen
-            CL_melbeVik clNeu = Triangulieren(csKoo2, out bOk);
-            Assert.True(bOk);
+            CL_melbeVik clNeu = TestHelfer.Dgm(csKoo2);
             Assert.Equal(Punkte(clDgm), Punkte(clNeu));
             Assert.Equal(Dreiecke(clDgm), Dreiecke(clNeu));
 
@@ -408,8 +387,7 @@ namespace aldenor.DGM.Tests
             string[] acsCsv = File.ReadAllLines(csKoo3);
             Assert.Equal(13, acsCsv.Length);
             Assert.Contains("13             ;1050.000;2055.000;108.300", acsCsv);
-            CL_melbeVik clCsv = Triangulieren(csKoo3, out bOk);
-            Assert.True(bOk);
+            CL_melbeVik clCsv = TestHelfer.Dgm(csKoo3);
             Assert.Equal(Punkte(clDgm), Punkte(clCsv));
         }
 
@@ -418,9 +396,7 @@ namespace aldenor.DGM.Tests
         public void Job08_UpdateKooBrkRnd_NurBeiAenderung()
         {
             string csKoo = Kopieren("beispiel", ".koo", ".brk", ".rnd");
-            bool bOk;
-            CL_melbeVik clDgm = Triangulieren(csKoo, out bOk);
-            Assert.True(bOk);
+            CL_melbeVik clDgm = TestHelfer.Dgm(csKoo);
             clDgm.UpdateKooBrkRnd();
             Assert.False(File.Exists(Path.ChangeExtension(csKoo, ".kob")));
             Assert.False(File.Exists(Path.ChangeExtension(csKoo, ".brb")));
@@ -459,11 +435,10 @@ namespace aldenor.DGM.Tests
             List<string> vcsMsg = new List<string>();
             clApp.m_bALDENOR_DEBUG = true;
             clApp.m_AppMsgFkt = cs => vcsMsg.Add(cs);
-            bool bOk;
-            CL_melbeVik clDgm1 = Triangulieren(csKoo, out bOk);
+            CL_melbeVik clDgm1 = TestHelfer.Dgm(csKoo);
             clDgm1.Application = clApp;
             string csKoo2 = Kopieren("dg3", ".koo");
-            CL_melbeVik clDgm2 = Triangulieren(csKoo2, out bOk);
+            CL_melbeVik clDgm2 = TestHelfer.Dgm(csKoo2);
             clDgm1.InsertDgm2(clDgm2);
             Assert.Equal("Insert Rand Netz1", vcsMsg.FirstOrDefault());
         }
