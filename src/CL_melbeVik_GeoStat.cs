@@ -2667,6 +2667,8 @@ namespace aldenor.DGM
                         var_value = var_2;
                         minFlag = nDimen;
                         m_clTrend.Copy(clTrend);
+                        clTrend.m_nMaske = index & mask;
+                        summ = true;
 
                         csText = aldenor.DGM.Properties.melbeVikRes.IDS_DGMLIB_34159;
                         String csResult;
@@ -3130,8 +3132,95 @@ namespace aldenor.DGM
         }
 
         //Parameter der theoretischen Korrelationsfkt. bestimmen
+        //Amplituden und Reichweiten (verf 4-6 auch kleinste Reichweite und Richtung) der Funktionen in
+        //m_vnAcft werden ab den bisherigen Werten so geaendert, dass die Quadratsumme der Abweichungen von
+        //den Klassenwerten kleiner wird (Mustersuche, die Schrittweite wird halbiert wenn nichts mehr hilft);
+        //Schritt 1 verschiebt groesste und kleinste Reichweite gemeinsam, wird die kleinste groesser
+        //als die groesste, werden die Achsen getauscht
         internal void Kalc_Sgs(int verf, int full, int klass_ist, int aclass, double breite, double[,] rho)
         {
+            CL_melbeVik_GeoStatPARAMETER ps = m_clParam;
+            double[][] par = new double[][] { ps.m_vdAcfa, ps.m_vdRwMax, ps.m_vdRwMin, ps.m_vdRwRi };
+            double[] schritt = new double[] { 10.0, breite, breite, 25.0 };     //%, m, m, gon
+            int nPar = (verf > 3) ? 4 : 2;
+            int acf, i, j, k, n, halb = 0, lauf = 0;
+            double[] alt = new double[4];
+            double tausch, summe_a = 0, qsum, qsum_min;
+            bool besser;
+
+            for (acf = 0; acf < 4 && ps.m_vnAcft[acf] != 0; acf++)
+            {
+                summe_a += ps.m_vdAcfa[acf];
+                if (verf <= 3) ps.m_vdRwMin[acf] = ps.m_vdRwMax[acf];        //isotrop
+            }
+            if (acf == 0 || klass_ist < 2) return;
+
+            qsum_min = Kalc_Sgs_QSumme(verf, aclass, breite, rho);
+            while (halb < 30 && lauf < 10000)
+            {
+                besser = false;
+                for (i = 0; i < acf; i++)
+                    for (j = 0; j < nPar; j++)
+                        for (k = -1; k <= 1; k += 2, lauf++)
+                        {
+                            for (n = 0; n < 4; n++) alt[n] = par[n][i];
+                            par[j][i] += k * schritt[j];
+                            if (j == 1) ps.m_vdRwMin[i] += k * schritt[j];
+                            if (ps.m_vdRwMin[i] > ps.m_vdRwMax[i])           //Achsen tauschen
+                            {
+                                tausch = ps.m_vdRwMin[i];
+                                ps.m_vdRwMin[i] = ps.m_vdRwMax[i];
+                                ps.m_vdRwMax[i] = tausch;
+                                ps.m_vdRwRi[i] += 100.0;
+                            }
+                            if (ps.m_vdAcfa[i] < 0 || summe_a + ps.m_vdAcfa[i] - alt[0] > 100.0 || ps.m_vdRwMin[i] <= 0)
+                                qsum = qsum_min;
+                            else
+                                qsum = Kalc_Sgs_QSumme(verf, aclass, breite, rho);
+                            if (qsum < qsum_min)
+                            {
+                                qsum_min = qsum;
+                                summe_a += ps.m_vdAcfa[i] - alt[0];
+                                besser = true;
+                            }
+                            else
+                                for (n = 0; n < 4; n++) par[n][i] = alt[n];
+                        }
+                if (!besser)
+                {
+                    for (j = 0; j < 4; j++) schritt[j] /= 2;
+                    halb++;
+                }
+            }
+            for (i = 0; i < acf; i++)
+            {
+                ps.m_vdRwRi[i] %= 200.0;
+                if (ps.m_vdRwRi[i] < 0) ps.m_vdRwRi[i] += 200.0;
+            }
+        }
+
+        //Quadratsumme der Abweichungen der theoretischen Werte in den Klassenmitten von den Klassenwerten,
+        //skaliert wie in Kalc_Rho: Kovarianz mit der Varianz, Semivarianz mit der am besten passenden Schwelle
+        private double Kalc_Sgs_QSumme(int verf, int aclass, double breite, double[,] rho)
+        {
+            int i1, i2;
+            int spalten = (verf > 3) ? 2 * aclass - 1 : 1;
+            int null_spalte = (verf > 3) ? aclass - 1 : 0;          //Klasse Abstand 0
+            double theo, skal = 1.0, see = 0, seg = 0, sgg = 0;
+
+            for (i1 = 0; i1 < aclass; i1++)
+                for (i2 = 0; i2 < spalten; i2++)
+                {
+                    if (rho[i1, i2] == -99999999.0 || (i1 == 0 && i2 == null_spalte)) continue;
+                    theo = GEO_ftools_rho(m_clParam, (i2 - null_spalte) * breite, i1 * breite);
+                    if (verf == 1 || verf == 4) theo *= rho[0, null_spalte];
+                    else if (verf == 3 || verf == 6) theo = 1.0 - theo;
+                    see += rho[i1, i2] * rho[i1, i2];
+                    seg += rho[i1, i2] * theo;
+                    sgg += theo * theo;
+                }
+            if ((verf == 3 || verf == 6) && sgg > 0) skal = seg / sgg;
+            return see - 2 * skal * seg + skal * skal * sgg;
         }
 
         private static double[] gammln_cof = new double[] { 76.18009173, -86.50532033, 24.01409822, -1.231739516, 0.00120858003, -5.36382e-06 };

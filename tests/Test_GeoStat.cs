@@ -123,6 +123,96 @@ namespace aldenor.DGM.Tests
             Assert.True(clGeo2.Calculate(false));
             for (int i = 0; i < 5; i++)
                 Assert.InRange(clGeo2.GesPunkte[i].Koordinaten.Z, Flaeche(vdGes[i, 0], 0) - 0.5, Flaeche(vdGes[i, 0], 0) + 0.5);
+
+            // Ebene in x und y (Rauschen unter 1 cm): der volle Trend ist der beste
+            csDir = TestHelfer.NeuerOrdner();
+            Func<double, double, double> fEbene = (x, y) => 100.0 + 0.02 * x + 0.01 * y + 0.005 * Math.Sin(x + 3.0 * y);
+            clGeo = NeuerJob(csDir, fEbene);
+            Assert.True(clGeo.Trend_Sch());
+            Assert.True(clGeo.Trend_Opti());
+            Assert.Equal(896, clGeo.Trend.m_nMaske);
+            Assert.InRange(clGeo.Trend.m_vdA[0], 99.9, 100.1);
+            Assert.InRange(clGeo.Trend.m_vdA[1], 0.00995, 0.01005);
+            Assert.InRange(clGeo.Trend.m_vdA[2], 0.01995, 0.02005);
+            clGeo2 = NeuerJob(csDir, fEbene);
+            Assert.True(clGeo2.Trend_Load());
+            for (int i = 0; i < 10; i++)
+                Assert.Equal(clGeo.Trend.m_vdA[i], clGeo2.Trend.m_vdA[i]);
+        }
+
+        // GEO_Korr: 20 x 20 Punkte im Abstand 10 m mit Exponential-Korrelation, Reichweite 60 m in x, 15 m in y
+        // (z = 100 + L n, C = L L^T)
+        [Fact]
+        public void Korrelation_ParameterBestimmen()
+        {
+            string csDir = TestHelfer.NeuerOrdner();
+            int n = 400, i, j, k;
+            double[] x = new double[n], y = new double[n], z = new double[n], vdN = new double[n];
+            double[,] L = new double[n, n];
+            Random r = new Random(7);
+            for (i = 0; i < n; i++)
+            {
+                x[i] = 10.0 * (i % 20);
+                y[i] = 10.0 * (i / 20);
+                vdN[i] = Math.Sqrt(-2.0 * Math.Log(1.0 - r.NextDouble())) * Math.Cos(2.0 * Math.PI * r.NextDouble());
+                for (j = 0; j <= i; j++)
+                {
+                    double d = Math.Exp(-Math.Sqrt((x[i] - x[j]) * (x[i] - x[j]) / 3600.0 + (y[i] - y[j]) * (y[i] - y[j]) / 225.0));
+                    for (k = 0; k < j; k++) d -= L[i, k] * L[j, k];
+                    L[i, j] = (i == j) ? Math.Sqrt(d) : d / L[j, j];
+                }
+            }
+            using (StreamWriter w = new StreamWriter(Path.Combine(csDir, "Pkt.koo")))
+                for (i = 0; i < n; i++)
+                {
+                    for (z[i] = 100.0, j = 0; j <= i; j++) z[i] += L[i, j] * vdN[j];
+                    w.WriteLine(string.Format(ci, "{0} {1:F3} {2:F3} {3:F6}", i + 1, x[i], y[i], z[i]));
+                }
+            File.WriteAllText(Path.Combine(csDir, "Ges.koo"), "G1 95.0 95.0 0.0\n");
+
+            // Korrelation der Paare je Klasse (Abstand / 10 m gerundet, 1..9) gegen die Exponentialfunktion
+            Func<CL_melbeVik_GeoStatPARAMETER, double> fQSumme = ps =>
+            {
+                double[,] s = new double[10, 6];
+                for (int i1 = 0; i1 < n - 1; i1++)
+                    for (int i2 = i1 + 1; i2 < n; i2++)
+                    {
+                        int c = (int)(Math.Sqrt((x[i1] - x[i2]) * (x[i1] - x[i2]) + (y[i1] - y[i2]) * (y[i1] - y[i2])) / 10.0 + 0.5);
+                        if (c < 1 || c > 9) continue;
+                        s[c, 0]++; s[c, 1] += z[i1]; s[c, 2] += z[i2];
+                        s[c, 3] += z[i1] * z[i1]; s[c, 4] += z[i2] * z[i2]; s[c, 5] += z[i1] * z[i2];
+                    }
+                double q = 0;
+                for (int c = 1; c < 10; c++)
+                {
+                    double dRho = (s[c, 5] - s[c, 1] * s[c, 2] / s[c, 0])
+                        / Math.Sqrt((s[c, 3] - s[c, 1] * s[c, 1] / s[c, 0]) * (s[c, 4] - s[c, 2] * s[c, 2] / s[c, 0]));
+                    double dTheo = ps.m_vdAcfa[0] / 100.0 * Math.Exp(-10.0 * c / ps.m_vdRwMax[0]);
+                    q += (dRho - dTheo) * (dRho - dTheo);
+                }
+                return q;
+            };
+
+            CL_melbeVik_GeoStat clGeo = new CL_melbeVik_GeoStat(TestHelfer.NeueApp(csDir));
+            clGeo.FileName_Pkt = Path.Combine(csDir, "Pkt.koo");
+            clGeo.FileName_GesPkt = Path.Combine(csDir, "Ges.koo");
+            Assert.True(clGeo.PunkteLesen());
+            Assert.True(clGeo.GesPunkteLesen());
+            double dVorher = fQSumme(clGeo.Parameter);
+
+            Assert.Equal(1, clGeo.GEO_Korr(2, false, false, false, 10, 10, 10.0, 0.0));
+            Assert.True(File.Exists(Path.Combine(csDir, "Pkt.k_korr_log")));
+            Assert.NotEqual(100.0, clGeo.Parameter.m_vdRwMax[0]);
+            Assert.Equal(clGeo.Parameter.m_vdRwMax[0], clGeo.Parameter.m_vdRwMin[0]);
+            Assert.True(fQSumme(clGeo.Parameter) < dVorher);
+
+            // Klassen nach Richtung: groesste Reichweite in x-Richtung (100 gon)
+            Assert.Equal(1, clGeo.GEO_Korr(5, false, false, false, 10, 10, 10.0, 0.0));
+            Assert.True(clGeo.Parameter.m_vdRwMax[0] > 1.5 * clGeo.Parameter.m_vdRwMin[0]);
+            Assert.InRange(clGeo.Parameter.m_vdRwRi[0], 75.0, 125.0);
+
+            Assert.True(clGeo.Calculate(false));
+            Assert.InRange(clGeo.GesPunkte[0].Koordinaten.Z, 97.0, 103.0);
         }
 
         [Fact]
