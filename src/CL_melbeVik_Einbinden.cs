@@ -785,7 +785,7 @@ namespace aldenor.DGM
             } // for (lIndPkt =
 
             // Dreiecke im Polygon löschen
-            for (int lIndAk = 0; lIndAk < m_clDreieck.Count; lIndAk++)
+            for (int lIndAk = m_clDreieck.Count - 1; lIndAk >= 0; lIndAk--)
             {
                 clDreiecke = m_clDreieck[lIndAk];
                 lInd1 = clDreiecke.m_lIndPkt1;

@@ -162,6 +162,11 @@ namespace aldenor.DGM.Tests
             Assert.Equal(8, clDgm.Dreiecke.Count);
             Assert.Equal(-1, Idx(clDgm, "5"));
             Assert.True(clDgm.MitInnenrand);
+
+            // 5 x 5 Raster (32 Dreiecke): rückt nach dem Löschen ein Dreieck im Loch nach, muss auch dieses weg
+            clDgm = NeuesDgm("gelaende.koo");
+            Assert.True(clDgm.DelTriangsInPolygon(Linie(true, 30, 30, 70, 30, 70, 70, 30, 70)));
+            Assert.Equal(8400.0, Flaeche(clDgm), 6);
         }
 
         // Job 26 DelTriangsOutOfPolygon: nur das Quadrat 30..70 bleibt (mit Punkt 5), es ist der neue Außenrand
