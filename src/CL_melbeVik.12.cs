@@ -639,6 +639,8 @@ namespace aldenor.DGM
                     iI++;
                 }
                 clWriter.WriteLine(csLine);
+                if (iI < iCountPoints)
+                    iI--;    // der Folgesatz beginnt wieder mit dem letzten Punkt dieses Satzes
             }
             return true;
         }

@@ -99,6 +99,24 @@ namespace aldenor.DGM.Tests
             Assert.Equal(5, clDg1.CountPoints);
             Assert.Equal(4, clDg1.Dreiecke.Count);
             Assert.Equal(1, clDg1.Bruchkanten.Count);
+
+            // Achteck AL1..AL8, Abrechnungslinie geschlossen über alle (9 Punkte): zwei DA49-Sätze, gelesen eine Linie
+            int[] vXY = { 100, 50, 200, 50, 250, 100, 250, 200, 200, 250, 100, 250, 50, 200, 50, 100, 100, 50 };
+            string csKoo8 = Path.Combine(csDir, "acht.koo");
+            clPoly = new PolyLine3D();
+            for (int i = 0; i < vXY.Length; i += 2)
+            {
+                clPoly.Add(new Point3D(vXY[i], vXY[i + 1], 10));
+                if (i < 16)
+                    File.AppendAllText(csKoo8, String.Format("AL{0} {1} {2} 10\n", i / 2 + 1, vXY[i], vXY[i + 1]));
+            }
+            CL_melbeVik clDgm8 = TestHelfer.Dgm(csKoo8);
+            Assert.Equal(DGM_Result.OK, clDgm8.eExportToREBfile(csReb));
+            using (StreamWriter clWriter = new StreamWriter(csAl))
+                Assert.True(clDgm8.ExportToREBfile_Abrechnungslinie(clWriter, clPoly));
+            clNeu = LeeresDgm(csDir);
+            Assert.True(clNeu.Load_REBfile(csReb, csAl, ""));
+            Assert.Equal("AL1 AL2 AL3 AL4 AL5 AL6 AL7 AL8", BrkNamen(clNeu, 0));
         }
 
         [Fact]
