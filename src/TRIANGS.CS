@@ -303,7 +303,8 @@ namespace aldenor.DGM
           dy = clPunkte[clTriang.m_lIndPkt2].m_dKoord.Y - m_liSortList.m_clMinPoint_LowerLeft.Y;
           dRiWkl_MinLiLe = aldenorGeo.Richtungswinkel(m_liSortList.m_clMinPoint_LowerLeft, clPunkte[clTriang.m_lIndPkt2].m_dKoord);
           ds = Math.Sqrt(dx * dx + dy * dy);
-          clItemNew.dDistMin = Math.Min(clItemNew.dDistMin, ds);
+          // dDistMin über die Kanten: der nächste Punkt des Dreiecks kann auf einer Kante liegen
+          clItemNew.dDistMin = Math.Min(clItemNew.dDistMin, AbstandKante(clPunkte, clTriang.m_lIndPkt1, clTriang.m_lIndPkt2));
           clItemNew.dDistMax = Math.Max(clItemNew.dDistMax, ds);
           clItemNew.dAngleMin = Math.Min(clItemNew.dAngleMin, dRiWkl_MinLiLe);
           clItemNew.dAngleMax = Math.Max(clItemNew.dAngleMax, dRiWkl_MinLiLe);
@@ -312,7 +313,8 @@ namespace aldenor.DGM
           dy = clPunkte[clTriang.m_lIndPkt3].m_dKoord.Y - m_liSortList.m_clMinPoint_LowerLeft.Y;
           dRiWkl_MinLiLe = aldenorGeo.Richtungswinkel(m_liSortList.m_clMinPoint_LowerLeft, clPunkte[clTriang.m_lIndPkt3].m_dKoord);
           ds = Math.Sqrt(dx * dx + dy * dy);
-          clItemNew.dDistMin = Math.Min(clItemNew.dDistMin, ds);
+          clItemNew.dDistMin = Math.Min(clItemNew.dDistMin, AbstandKante(clPunkte, clTriang.m_lIndPkt2, clTriang.m_lIndPkt3));
+          clItemNew.dDistMin = Math.Min(clItemNew.dDistMin, AbstandKante(clPunkte, clTriang.m_lIndPkt3, clTriang.m_lIndPkt1));
           clItemNew.dDistMax = Math.Max(clItemNew.dDistMax, ds);
           clItemNew.dAngleMin = Math.Min(clItemNew.dAngleMin, dRiWkl_MinLiLe);
           clItemNew.dAngleMax = Math.Max(clItemNew.dAngleMax, dRiWkl_MinLiLe);
@@ -325,6 +327,17 @@ namespace aldenor.DGM
         }
       }
 
+
+    /// <summary>
+    /// AbstandKante() - Abstand des Punktes mit den kleinsten Koordinaten von der Dreieckskante nInd1-nInd2
+    /// </summary>
+    private double AbstandKante(CL_melbeVik_Punkte clPunkte, int nInd1, int nInd2)
+      {
+      Point3D clA = clPunkte[nInd1].m_dKoord, clB = clPunkte[nInd2].m_dKoord, clPkt = m_liSortList.m_clMinPoint_LowerLeft;
+      double dx = clB.X - clA.X, dy = clB.Y - clA.Y, dL2 = dx * dx + dy * dy;
+      double dT = dL2 > 0.0 ? Math.Max(0.0, Math.Min(1.0, ((clPkt.X - clA.X) * dx + (clPkt.Y - clA.Y) * dy) / dL2)) : 0.0;
+      return aldenorGeo.DIST_2_DXDY(clA.X + dT * dx - clPkt.X, clA.Y + dT * dy - clPkt.Y);
+      }
 
     internal void GetSearchInterval(Point3D clPunkt, out int nIndexMin, out int nIndexMax)
       {

@@ -60,6 +60,11 @@ namespace aldenor.DGM.Tests
                     Assert.Equal(Z(x, y), clPkt.Z, 9);
                 }
 
+            // InterpolPktHoehe_1: (156,143) liegt näher an (100,100) als jede Ecke seines Dreiecks (150,150)/(175,120)/(200,200)
+            clPkt = new Point3D(156, 143, 0);
+            Assert.True(clDgm.InterpolPktHoehe_1(clPkt, ref nTri));
+            Assert.Equal(Z(156, 143), clPkt.Z, 9);
+
             clPkt = new Point3D(160, 150, 0);
             nTri = -1;
             Assert.True(clDgm.IntExtrapolPktHoehe(clPkt, ref nTri, 1));
