@@ -74,6 +74,7 @@ namespace aldenor.DGM
 
             if (!res)
                 return false;
+            clNewPoly = new PolyLine3D { clRes, clRes2 };
             return true;
         }
     }

@@ -160,17 +160,18 @@ namespace aldenor.DGM.Tests
         }
 
         // Job 30 Create_PolyOfCutView: die Schnittlinie quer zur Blickrichtung (Nord) durch den Bezugspunkt schneidet beide Linienzüge
-        // -> true; liegt der zweite außerhalb der 100 m, false. Eine Linie liefert der Code nicht (clNewPoly bleibt unberührt).
+        // -> true und die Linie der beiden Schnittpunkte mit ihren Höhen; liegt der zweite außerhalb der 100 m, false.
         [Fact]
         public void CutView_SchnittBeiderLinienzuege()
         {
             PolyLine3D clPoly1 = new PolyLine3D { new Point3D(0, -50, 0), new Point3D(0, 50, 10) };
-            PolyLine3D clPoly2 = new PolyLine3D { new Point3D(10, -50, 5), new Point3D(10, 50, 5) };
+            PolyLine3D clPoly2 = new PolyLine3D { new Point3D(10, -50, 5), new Point3D(10, 50, 15) };
             PolyLine3D clFern = new PolyLine3D { new Point3D(500, -50, 5), new Point3D(500, 50, 5) };
             PolyLine3D clNeu = null;
 
             Assert.True(CL_melbeVik_CutAndFill.Create_PolyOfCutView(clPoly1, clPoly2, 0.0, 0.0, new Point3D(5, 0, 0), ref clNeu));
-            Assert.Null(clNeu);
+            Assert.Equal(2, clNeu.Count);
+            Assert.True(clNeu[0].IDENT_3D(new Point3D(0, 0, 5)) && clNeu[1].IDENT_3D(new Point3D(10, 0, 10)));
             Assert.False(CL_melbeVik_CutAndFill.Create_PolyOfCutView(clPoly1, clFern, 0.0, 0.0, new Point3D(5, 0, 0), ref clNeu));
             Assert.False(CL_melbeVik_CutAndFill.Create_PolyOfCutView(clPoly1, clPoly2, 0.0, 100.0, new Point3D(5, 0, 0), ref clNeu));
         }
