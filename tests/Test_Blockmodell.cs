@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using aldenor.GEO;
 using aldenor.Tools;
@@ -67,6 +70,23 @@ namespace aldenor.DGM.Tests
             // überhöht (Faktor 2) ab Hauptblock-Unterkante: Mutter 5 m -> 10, Teil 2 x 2.5 m -> 10
             clSub.PunktKoordFaktor(pt, 0, 0, 2, 2.0);
             Assert.Equal(70.0, pt.Z, 9);
+
+            // Werte zweier Blöcke unten links -> Prozente, Farben der Skala (sonst weiß), Umrandung der beiden im Uhrzeigersinn
+            Assert.True(clBlk.AllocVolAtt());
+            for (int i = 0; i < 2; i++)
+            {
+                clBlk.VOL_ATT_Values[i, 0, 0].Value = 250.0;
+                clBlk.VOL_ATT_Values[i, 0, 0].Defined = true;
+            }
+            clBlk.SetVolProzente();
+            CL_melbeVik_ColorScale clSkala = new CL_melbeVik_ColorScale("Prozent", 0.0, 1.0, 0.5, Color.Blue, Color.Red);
+            clBlk.SetFarben(true, clSkala);
+            List<Point3D> clRand = new List<Point3D>();
+            Assert.NotEqual(0, clBlk.GetNextRandKantenRaster(0, clRand, out Color clFarbe));
+            Assert.Equal(clSkala.GetColor(clBlk.VOL_ATT_Values[1, 0, 0].Value), clFarbe);
+            Assert.Equal(Color.White, clBlk.VOL_ATT_Values[2, 0, 0].Color);
+            Assert.Equal(new[] { 1000.0, 1000, 1010, 1020, 1020, 1010, 1000 }, clRand.Select(p => p.X));
+            Assert.Equal(new[] { 2000.0, 2010, 2010, 2010, 2000, 2000, 2000 }, clRand.Select(p => p.Y));
 
             // Strukturtabelle und Auswahl des Unterblocks im Dialog
             CL_aldenorTypeTable clTbl = new CL_aldenorTypeTable();

@@ -277,7 +277,7 @@ namespace aldenor
             /// allociert den Speicher für die Werte im Block
             /// </summary>
             /// <returns></returns>
-            internal bool AllocVolAtt()
+            public bool AllocVolAtt()
             {
                 m_vclWerte = null;
 
