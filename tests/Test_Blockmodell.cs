@@ -71,15 +71,19 @@ namespace aldenor.DGM.Tests
             clSub.PunktKoordFaktor(pt, 0, 0, 2, 2.0);
             Assert.Equal(70.0, pt.Z, 9);
 
-            // Werte zweier Blöcke unten links -> Prozente, Farben der Skala (sonst weiß), Umrandung der beiden im Uhrzeigersinn
+            // Werte zweier Blöcke unten links (halbes Blockvolumen 500 m³) und eines darüber (ganzes)
+            // -> Prozente, Farben der Skala (sonst weiß), Umrandung der beiden im Uhrzeigersinn
             Assert.True(clBlk.AllocVolAtt());
             for (int i = 0; i < 2; i++)
             {
                 clBlk.VOL_ATT_Values[i, 0, 0].Value = 250.0;
                 clBlk.VOL_ATT_Values[i, 0, 0].Defined = true;
             }
+            clBlk.VOL_ATT_Values[0, 0, 1].Value = 500.0;
             clBlk.SetVolProzente();
-            CL_melbeVik_ColorScale clSkala = new CL_melbeVik_ColorScale("Prozent", 0.0, 1.0, 0.5, Color.Blue, Color.Red);
+            Assert.Equal(50.0, clBlk.VOL_ATT_Values[1, 0, 0].Value, 9);
+            Assert.Equal(100.0, clBlk.VOL_ATT_Values[0, 0, 1].Value, 9);
+            CL_melbeVik_ColorScale clSkala = new CL_melbeVik_ColorScale("Prozent", 0.0, 100.0, 50.0, Color.Blue, Color.Red);
             clBlk.SetFarben(true, clSkala);
             List<Point3D> clRand = new List<Point3D>();
             Assert.NotEqual(0, clBlk.GetNextRandKantenRaster(0, clRand, out Color clFarbe));

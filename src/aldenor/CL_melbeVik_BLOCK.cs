@@ -453,7 +453,7 @@ namespace aldenor
                 if (dMax == 0.0)
                     return;
                 else
-                    dMax *= 100.0;
+                    dMax /= 100.0;
 
                 for (iz = 0; iz < m_nAnzBlk[2]; iz++)
                     for (ih = 0; ih < m_nAnzBlk[1]; ih++)
