@@ -912,7 +912,10 @@ namespace aldenor.DGM
                 int jCols = (int) ((clNewPkt.m_dKoord.X - clPktUl.X) / dStepR);
                 int iLins = (int) ((clNewPkt.m_dKoord.Y - clPktUl.Y) / dStepH);
 
-                iaMat[iLins, jCols] = m_clPunkte.Count - 1;
+                if (iLins >= 0 && iLins < iAnzZeilen && jCols >= 0 && jCols < jAnzSpalten)
+                {
+                    iaMat[iLins, jCols] = m_clPunkte.Count - 1;
+                }
 
                 if (m_clPunkte.Count == 1)
                 {
@@ -1007,8 +1010,13 @@ namespace aldenor.DGM
 
             #region Check UCS file
 
-            ErrorMessage(34036, Properties.melbeVikRes.IDS_DGMLIB_34036, DGM_ErrorLevel.DGM_FATAL_ERROR,
-                csUCS_Filename);
+            if (!File.Exists(csUCS_Filename))
+            {
+                ErrorMessage(34036, Properties.melbeVikRes.IDS_DGMLIB_34036, DGM_ErrorLevel.DGM_FATAL_ERROR,
+                    csUCS_Filename);
+                return false;
+            }
+
             return m_clBks.Load(csUCS_Filename);
 
             #endregion Check UCS file
@@ -1051,37 +1059,46 @@ namespace aldenor.DGM
             {
                 CL_melbeVik_Punkt clNewPkt = new CL_melbeVik_Punkt();
 
-                cs_Line = InFile_Pkt.ReadLine();
-
-                /*++++++++++++++++++++++++++++++++++++++*/
-                /*    2X einlesen 0 = PuktNr - 1 = Rest */
-                /*++++++++++++++++++++++++++++++++++++++*/
-                cs_tmp = cs_Line.Split(ac_dlm, 2, StringSplitOptions.RemoveEmptyEntries);
-                clNewPkt.m_csPunktNr = cs_tmp[0].Trim();
-
-                cs_Line = cs_tmp[1].Trim();
-                cs_tmp = cs_Line.Split(ac_dlm, 2);
-                clNewPkt.m_dKoord.X = Double.Parse(cs_tmp[0], m_clApp.m_IO_CultureInfo);
-
-                cs_Line = cs_tmp[1].Trim();
-                cs_tmp = cs_Line.Split(ac_dlm, 2);
-                clNewPkt.m_dKoord.Y = Double.Parse(cs_tmp[0], m_clApp.m_IO_CultureInfo);
-
-                cs_Line = cs_tmp[1].Trim();
-                cs_tmp = cs_Line.Split(ac_dlm, 2);
-                clNewPkt.m_dKoord.Z = Double.Parse(cs_tmp[0], m_clApp.m_IO_CultureInfo);
-
-                if (m_bMit_Attributen)
+                try
                 {
+                    cs_Line = InFile_Pkt.ReadLine();
+
+                    /*++++++++++++++++++++++++++++++++++++++*/
+                    /*    2X einlesen 0 = PuktNr - 1 = Rest */
+                    /*++++++++++++++++++++++++++++++++++++++*/
+                    cs_tmp = cs_Line.Split(ac_dlm, 2, StringSplitOptions.RemoveEmptyEntries);
+                    clNewPkt.m_csPunktNr = cs_tmp[0].Trim();
+
                     cs_Line = cs_tmp[1].Trim();
                     cs_tmp = cs_Line.Split(ac_dlm, 2);
-                    clNewPkt.m_dAttribut = Convert.ToDouble(cs_tmp[0], m_clApp.m_IO_CultureInfo);
+                    clNewPkt.m_dKoord.X = Double.Parse(cs_tmp[0], m_clApp.m_IO_CultureInfo);
+
+                    cs_Line = cs_tmp[1].Trim();
+                    cs_tmp = cs_Line.Split(ac_dlm, 2);
+                    clNewPkt.m_dKoord.Y = Double.Parse(cs_tmp[0], m_clApp.m_IO_CultureInfo);
+
+                    cs_Line = cs_tmp[1].Trim();
+                    cs_tmp = cs_Line.Split(ac_dlm, 2);
+                    clNewPkt.m_dKoord.Z = Double.Parse(cs_tmp[0], m_clApp.m_IO_CultureInfo);
+
+                    if (m_bMit_Attributen)
+                    {
+                        cs_Line = cs_tmp[1].Trim();
+                        cs_tmp = cs_Line.Split(ac_dlm, 2);
+                        clNewPkt.m_dAttribut = Convert.ToDouble(cs_tmp[0], m_clApp.m_IO_CultureInfo);
+                    }
+
+                    clNewPkt.m_bBeruecksichtigen = true;
+                    clNewPkt.m_lID = ++lID;
+
+                    m_clPunkte.Add(clNewPkt);
                 }
-
-                clNewPkt.m_bBeruecksichtigen = true;
-                clNewPkt.m_lID = ++lID;
-
-                m_clPunkte.Add(clNewPkt);
+                catch
+                {
+                    ErrorMessage(34047, Properties.melbeVikRes.IDS_DGMLIB_34047, DGM_ErrorLevel.DGM_WARNING, cs_Line);
+                    InFile_Pkt.Close();
+                    return false;
+                }
 
                 if (m_clPunkte.Count == 1)
                 {
@@ -1176,6 +1193,11 @@ namespace aldenor.DGM
             {
                 cs_Line = clReader.ReadLine();
                 cs_Line_Left = cs_Line.Trim();
+
+                if (cs_Line_Left.Length == 0)
+                {
+                    continue;
+                }
 
                 if (cs_Line_Left[0] == '*')
                 {
@@ -1327,6 +1349,12 @@ namespace aldenor.DGM
             }
             else
             {
+                if (nErr == 1)
+                {
+                    InFile_Rad.Close();
+                    return false;
+                }
+
                 m_bMit_Aussenrand = false;
             }
 
