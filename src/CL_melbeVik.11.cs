@@ -163,7 +163,7 @@ namespace aldenor.DGM
       public void SaveKooBrkRnd()
       {
          CreateKooDatei(FileName_Koo);
-         if (m_bMit_Aussenrand)
+         if (m_bMit_Aussenrand || m_bMit_Innenrand)
             CreateRndDatei(FileName_Rnd);
          if (m_bMit_Bruchkanten || m_bMit_Innenrand)
             CreateBrkDatei(FileName_Brk);
@@ -346,22 +346,29 @@ namespace aldenor.DGM
             return (false);
 
          bool bRet = true;
-
-         string csVersion = "";
-         char[] cTest = clReader.ReadChars(18);
-         if (cTest[0] == 'G')
-            csVersion = new string(cTest);
-         else
-         {
-            clReader.BaseStream.Position = 0L;
-            csVersion = clReader.ReadString();
-         }
-
          int nVersion = 0;
-         if (csVersion.Contains(melbeVikRes.DgmDGXversion))
-            nVersion = Int32.Parse(csVersion.Substring(11, 3));
 
-         bRet = LoadKomplett(clReader, nVersion, bPkteImWCS);
+         try
+         {
+            string csVersion = "";
+            char[] cTest = clReader.ReadChars(18);
+            if (cTest[0] == 'G')
+               csVersion = new string(cTest);
+            else
+            {
+               clReader.BaseStream.Position = 0L;
+               csVersion = clReader.ReadString();
+            }
+
+            if (csVersion.Contains(melbeVikRes.DgmDGXversion))
+               nVersion = Int32.Parse(csVersion.Substring(11, 3));
+
+            bRet = LoadKomplett(clReader, nVersion, bPkteImWCS);
+         }
+         finally
+         {
+            clReader.Close();
+         }
          if (nVersion > 1)
             clReader.Close();
 
@@ -388,6 +395,8 @@ namespace aldenor.DGM
          CL_melbeVik_POLYGON clPolygon;
 
          string csFilename = Path.ChangeExtension(m_csPktPathName, melbeVikRes.FileExt_dg2);
+         if (!File.Exists(csFilename))
+            return (true);
 
          FileStream clPolyFileStream = new FileStream(csFilename, FileMode.Open, FileAccess.Read);
          if (clPolyFileStream == null)
