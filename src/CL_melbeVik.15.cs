@@ -101,7 +101,7 @@ namespace aldenor.DGM
                 }
                 for (var j = 1; j <= jAnzSpalten; j++)
                 {
-                    var i = CountPoints - j;
+                    var i = iAnzZeilen * jAnzSpalten - j;
                     m_clRand.Add(i);
                 }
                 for (var i = iAnzZeilen - 2; i >= 0; i--)
