@@ -341,7 +341,7 @@ namespace aldenor.DGM
                             }
                         }
                     }
-                    for (ii = n + 1; ii < m_clPunkte.Count - 1; ii++)
+                    for (ii = n + 1; ii < m_clPunkte.Count; ii++)
                     {
                         if (m_clPunkte[ii].m_bBeruecksichtigen == false) continue;
                         for (m = 0; m < m_clPunkte[ii].AnzKanten; m++)
@@ -410,6 +410,7 @@ namespace aldenor.DGM
             }
             catch (Exception)
             {
+                nDreieckskantenDefinitionsFehler++;
             }
 
             try
@@ -423,6 +424,7 @@ namespace aldenor.DGM
             }
             catch (Exception)
             {
+                return DGM_Result.ERR_DefineKante_RND;
             }
 
             try
@@ -440,6 +442,7 @@ namespace aldenor.DGM
             }
             catch (Exception)
             {
+                return DGM_Result.ERR_DefineKante_BRK;
             }
             if (nDreieckskantenDefinitionsFehler > 0) return DGM_Result.ERR_DefineKanten_Dreiecke;
             return DGM_Result.OK;
@@ -876,7 +879,10 @@ namespace aldenor.DGM
                     clNewPolygon.m_eTyp = E_melbeVik_Poly.BRUCHKANTE;
                     clNewPolygon.m_bGeschlossen = false;
                     if (i == 0)
+                    {
                         clNewPolygon.RemoveAt(0);
+                        i--;
+                    }
                     else if (i == clNewPolygon.Count - 2)
                         clNewPolygon.RemoveAt(clNewPolygon.Count - 1);
                     else
