@@ -465,7 +465,7 @@ namespace aldenor.DGM
 
                         #region case 2 ------------------
                         case 2: // nPk2_2 liegt auf Gerade1
-                            if (j < clDGMPolygon2.Count - 1 || clDGMPolygon2.m_bGeschlossen) break;
+                            if (j < clDGMPolygon2.Count - 2 || clDGMPolygon2.m_bGeschlossen) break;
                             dist = dIZ.Distance2D(m_clPunkte[nPk2_2].m_dKoord);
                             if (aldenor.TG.CLgtcTG.PARMLE(dist, m_clApp.m_dPktFangRadius))
                             {
@@ -488,7 +488,7 @@ namespace aldenor.DGM
                         #endregion case 3 ---------------
                         #region case 6 ------------------
                         case 6: // nPk1_2 liegt auf Gerade2
-                            if (i < clDGMPolygon1.Count - 1 || clDGMPolygon1.m_bGeschlossen) break;
+                            if (i < clDGMPolygon1.Count - 2 || clDGMPolygon1.m_bGeschlossen) break;
                             dist = dIZ.Distance2D(m_clPunkte[nPk1_2].m_dKoord);
                             if (aldenor.TG.CLgtcTG.PARMLE(dist, m_clApp.m_dPktFangRadius))
                             {
