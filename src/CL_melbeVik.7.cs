@@ -463,7 +463,10 @@ namespace aldenor.DGM
       for (i = 1; i < clSpur.Count; )
       {
         if (CheckUserBreak())
+        {
+          this.m_clPunkte.ClearIgnoreFlagKanten();
           return false;
+        }
 
         _Point2.Set(clSpur[i].m_clPoint);
 
