@@ -791,8 +791,10 @@ namespace aldenor.DGM
 
          clRegSWs = Microsoft.Win32.Registry.CurrentUser.CreateSubKey("Software");
          clRegALDENOR = clRegSWs.CreateSubKey("CyneTo");
+         clRegSWs.Close();
 
          clRegKey = clRegALDENOR.CreateSubKey(m_csRegAppName);
+         clRegALDENOR.Close();
 
          return (clRegKey);
       }
@@ -814,9 +816,8 @@ namespace aldenor.DGM
 
          try
          {
-            Microsoft.Win32.RegistryKey clRegKey = GetRegistryKey();
-
-            csWert = clRegKey.GetValue(strRegKey, strDefault).ToString();
+            using (Microsoft.Win32.RegistryKey clRegKey = GetRegistryKey())
+               csWert = clRegKey.GetValue(strRegKey, strDefault).ToString();
          }
          catch
          {
@@ -830,9 +831,8 @@ namespace aldenor.DGM
       {
          try
          {
-            Microsoft.Win32.RegistryKey clRegKey = GetRegistryKey();
-
-            clRegKey.SetValue(strRegKey, strValue);
+            using (Microsoft.Win32.RegistryKey clRegKey = GetRegistryKey())
+               clRegKey.SetValue(strRegKey, strValue);
          }
          catch
          {
