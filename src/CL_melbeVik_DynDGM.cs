@@ -174,203 +174,210 @@ namespace aldenor.DGM
             double dRoundOff = CLgtcTG.georoundoff;
 
             CLgtcTG.georoundoff = 0.0000000000001;
-
-            if (!clDGMNew.Punkte.AddNewPunkt(new Point3D(m_vclDynDGM_Pkt_Li[m_nDynDGM_Start]), null, out nPtIndLi1)) return false;
-            if (!clDGMNew.Punkte.AddNewPunkt(new Point3D(m_vclDynDGM_Pkt_Mi[m_nDynDGM_Start]), null, out nPtIndMi1)) return false;
-            if (!clDGMNew.Punkte.AddNewPunkt(new Point3D(m_vclDynDGM_Pkt_Re[m_nDynDGM_Start]), null, out nPtIndRe1)) return false;
-            nPktZaehler = 1;
-
-            nLastMiOfActSeq = m_nDynDGM_Start;
-            for (int i = m_nDynDGM_Start + 1; i <= m_nDynDGM_End; i++)
+            try
             {
-                bContinue = false;
-                try
-                {
-                    double d1=m_vclDynDGM_Pkt_Li[nLastMiOfActSeq].Distance2D(m_vclDynDGM_Pkt_Li[i]);
-                    double d2=m_vclDynDGM_Pkt_Mi[nLastMiOfActSeq].Distance2D(m_vclDynDGM_Pkt_Mi[i]);
-                    double d3=m_vclDynDGM_Pkt_Re[nLastMiOfActSeq].Distance2D(m_vclDynDGM_Pkt_Re[i]);
-                    if ((m_vclDynDGM_Pkt_Li[nLastMiOfActSeq].Distance2D(m_vclDynDGM_Pkt_Li[i]) <= dOfh)
-                        || (m_vclDynDGM_Pkt_Mi[nLastMiOfActSeq].Distance2D(m_vclDynDGM_Pkt_Mi[i]) <= dOfh)
-                        || (m_vclDynDGM_Pkt_Re[nLastMiOfActSeq].Distance2D(m_vclDynDGM_Pkt_Re[i]) <= dOfh))
-                    {
-                        m_vclDynDGM_Pkt_Li.RemoveAt(i);
-                        m_vclDynDGM_Pkt_Mi.RemoveAt(i);
-                        m_vclDynDGM_Pkt_Re.RemoveAt(i);
-                        m_nDynDGM_End--;
-                        i--;
 
-                        if (i < m_nDynDGM_End)
-                            continue;
-                        else if (m_nDynDGM_End == 0)
-                        {
-                            break;
-                        }
-                        else
-                        {
-                            bContinue = true;
-                            bFound = false;
-                        }
-                    }
-                    if (!bContinue)
+                if (!clDGMNew.Punkte.AddNewPunkt(new Point3D(m_vclDynDGM_Pkt_Li[m_nDynDGM_Start]), null, out nPtIndLi1)) return false;
+                if (!clDGMNew.Punkte.AddNewPunkt(new Point3D(m_vclDynDGM_Pkt_Mi[m_nDynDGM_Start]), null, out nPtIndMi1)) return false;
+                if (!clDGMNew.Punkte.AddNewPunkt(new Point3D(m_vclDynDGM_Pkt_Re[m_nDynDGM_Start]), null, out nPtIndRe1)) return false;
+                nPktZaehler = 1;
+
+                nLastMiOfActSeq = m_nDynDGM_Start;
+                for (int i = m_nDynDGM_Start + 1; i <= m_nDynDGM_End; i++)
+                {
+                    bContinue = false;
+                    try
                     {
-                        if (clDGMNew.Dreiecke.Count > 0)
+                        double d1=m_vclDynDGM_Pkt_Li[nLastMiOfActSeq].Distance2D(m_vclDynDGM_Pkt_Li[i]);
+                        double d2=m_vclDynDGM_Pkt_Mi[nLastMiOfActSeq].Distance2D(m_vclDynDGM_Pkt_Mi[i]);
+                        double d3=m_vclDynDGM_Pkt_Re[nLastMiOfActSeq].Distance2D(m_vclDynDGM_Pkt_Re[i]);
+                        if ((m_vclDynDGM_Pkt_Li[nLastMiOfActSeq].Distance2D(m_vclDynDGM_Pkt_Li[i]) <= dOfh)
+                            || (m_vclDynDGM_Pkt_Mi[nLastMiOfActSeq].Distance2D(m_vclDynDGM_Pkt_Mi[i]) <= dOfh)
+                            || (m_vclDynDGM_Pkt_Re[nLastMiOfActSeq].Distance2D(m_vclDynDGM_Pkt_Re[i]) <= dOfh))
                         {
-                            nPtIndLi=clDGMNew.SucheDreieckFuerPkt(m_vclDynDGM_Pkt_Li[i], 0);
-                            nPtIndMi_help=clDGMNew.SucheDreieckFuerPkt(m_vclDynDGM_Pkt_Mi[i], 0);
-                            nPtIndRe_help=clDGMNew.SucheDreieckFuerPkt(m_vclDynDGM_Pkt_Re[i], 0);
-                            bFound = (nPtIndLi >= 0 || nPtIndMi_help>= 0 || nPtIndRe_help >= 0);
-                        }
-                        if (bFound == false)
-                        {
-                            dWinkel = m_vclDynDGM_Pkt_Mi[nLastMiOfActSeq].Richtungswinkel(m_vclDynDGM_Pkt_Mi[i]);
-                            bFound = (aldenorGeo.MinAbsDiffWinkel(m_dDynDGM_GlobalDirection, dWinkel) > 100 && m_nDynDGM_Start < m_nDynDGM_End - 1);
-                        }
-                        if (bFound)
-                        {
+                            m_vclDynDGM_Pkt_Li.RemoveAt(i);
+                            m_vclDynDGM_Pkt_Mi.RemoveAt(i);
+                            m_vclDynDGM_Pkt_Re.RemoveAt(i);
+                            m_nDynDGM_End--;
+                            i--;
+
                             if (i < m_nDynDGM_End)
-                            {
-                                m_vclDynDGM_Pkt_Li.RemoveAt(i);
-                                m_vclDynDGM_Pkt_Mi.RemoveAt(i);
-                                m_vclDynDGM_Pkt_Re.RemoveAt(i);
-                                m_nDynDGM_End--;
-                                i--;
                                 continue;
+                            else if (m_nDynDGM_End == 0)
+                            {
+                                break;
                             }
                             else
                             {
-                                nPtIndMi_help = -1;
-                                if (nLastMiOfActSeq > m_nDynDGM_Start)
+                                bContinue = true;
+                                bFound = false;
+                            }
+                        }
+                        if (!bContinue)
+                        {
+                            if (clDGMNew.Dreiecke.Count > 0)
+                            {
+                                nPtIndLi=clDGMNew.SucheDreieckFuerPkt(m_vclDynDGM_Pkt_Li[i], 0);
+                                nPtIndMi_help=clDGMNew.SucheDreieckFuerPkt(m_vclDynDGM_Pkt_Mi[i], 0);
+                                nPtIndRe_help=clDGMNew.SucheDreieckFuerPkt(m_vclDynDGM_Pkt_Re[i], 0);
+                                bFound = (nPtIndLi >= 0 || nPtIndMi_help>= 0 || nPtIndRe_help >= 0);
+                            }
+                            if (bFound == false)
+                            {
+                                dWinkel = m_vclDynDGM_Pkt_Mi[nLastMiOfActSeq].Richtungswinkel(m_vclDynDGM_Pkt_Mi[i]);
+                                bFound = (aldenorGeo.MinAbsDiffWinkel(m_dDynDGM_GlobalDirection, dWinkel) > 100 && m_nDynDGM_Start < m_nDynDGM_End - 1);
+                            }
+                            if (bFound)
+                            {
+                                if (i < m_nDynDGM_End)
                                 {
-                                    dWinkel = m_vclDynDGM_Pkt_Li[nLastMiOfActSeq - 1].Richtungswinkel(m_vclDynDGM_Pkt_Li[nLastMiOfActSeq]);
+                                    m_vclDynDGM_Pkt_Li.RemoveAt(i);
+                                    m_vclDynDGM_Pkt_Mi.RemoveAt(i);
+                                    m_vclDynDGM_Pkt_Re.RemoveAt(i);
+                                    m_nDynDGM_End--;
+                                    i--;
+                                    continue;
                                 }
                                 else
                                 {
-                                    dWinkel = m_vclDynDGM_Pkt_Li[nLastMiOfActSeq].Richtungswinkel(m_vclDynDGM_Pkt_Re[nLastMiOfActSeq]);
-                                    dWinkel += 100;
+                                    nPtIndMi_help = -1;
+                                    if (nLastMiOfActSeq > m_nDynDGM_Start)
+                                    {
+                                        dWinkel = m_vclDynDGM_Pkt_Li[nLastMiOfActSeq - 1].Richtungswinkel(m_vclDynDGM_Pkt_Li[nLastMiOfActSeq]);
+                                    }
+                                    else
+                                    {
+                                        dWinkel = m_vclDynDGM_Pkt_Li[nLastMiOfActSeq].Richtungswinkel(m_vclDynDGM_Pkt_Re[nLastMiOfActSeq]);
+                                        dWinkel += 100;
+                                    }
+
+                                    m_vclDynDGM_Pkt_Li[i].Set(m_vclDynDGM_Pkt_Li[nLastMiOfActSeq]);
+                                    m_vclDynDGM_Pkt_Mi[i].Set(m_vclDynDGM_Pkt_Mi[nLastMiOfActSeq]);
+                                    m_vclDynDGM_Pkt_Re[i].Set(m_vclDynDGM_Pkt_Re[nLastMiOfActSeq]);
+
+                                    m_vclDynDGM_Pkt_Li[i].AddOffset2D_RiWklGon(dWinkel, 0.05);
+                                    m_vclDynDGM_Pkt_Mi[i].AddOffset2D_RiWklGon(dWinkel, 0.05);
+                                    m_vclDynDGM_Pkt_Re[i].AddOffset2D_RiWklGon(dWinkel, 0.05);
+
+                                    m_vclDynDGM_Pkt_Li[i].Z = m_dDynDGM_Grid.Interpoliere_Data(m_vclDynDGM_Pkt_Li[i], m_dDynDGM_Grid.NullValue);
+                                    m_vclDynDGM_Pkt_Mi[i].Z = m_dDynDGM_Grid.Interpoliere_Data(m_vclDynDGM_Pkt_Mi[i], m_dDynDGM_Grid.NullValue);
+                                    m_vclDynDGM_Pkt_Re[i].Z = m_dDynDGM_Grid.Interpoliere_Data(m_vclDynDGM_Pkt_Re[i], m_dDynDGM_Grid.NullValue);
                                 }
+                            }
+                            dWinkel = m_vclDynDGM_Pkt_Li[i].Richtungswinkel(m_vclDynDGM_Pkt_Mi[i]);
+                            clPt1 = new Point3D(m_vclDynDGM_Pkt_Li[i]);
+                            clPt1.AddOffset2D_RiWklGon(dWinkel, 0.05);
+                            clPt1.Interpoliere_Z(m_vclDynDGM_Pkt_Li[i], m_vclDynDGM_Pkt_Mi[i]);
+                            m_vclDynDGM_Pkt_Li[i].Z = m_dDynDGM_Grid.Interpoliere_Data(m_vclDynDGM_Pkt_Li[i], m_dDynDGM_Grid.NullValue);
 
-                                m_vclDynDGM_Pkt_Li[i].Set(m_vclDynDGM_Pkt_Li[nLastMiOfActSeq]);
-                                m_vclDynDGM_Pkt_Mi[i].Set(m_vclDynDGM_Pkt_Mi[nLastMiOfActSeq]);
-                                m_vclDynDGM_Pkt_Re[i].Set(m_vclDynDGM_Pkt_Re[nLastMiOfActSeq]);
+                            if (!clDGMNew.Punkte.AddNewPunkt(m_vclDynDGM_Pkt_Li[i], null, out nPtIndLi)) return false;
+                            if (!clDGMNew.Punkte.AddNewPunkt(clPt1, null, out nPtIndMi)) return false;
+                            if (!clDGMNew.Punkte.AddNewPunkt(m_vclDynDGM_Pkt_Mi[i], null, out nPtIndMi_help)) return false;
+                            dWinkel = m_vclDynDGM_Pkt_Re[i].Richtungswinkel(m_vclDynDGM_Pkt_Mi[i]);
+                            clPt1 = new Point3D(m_vclDynDGM_Pkt_Re[i]);
+                            clPt1.AddOffset2D_RiWklGon(dWinkel, 0.05);
+                            clPt1.Interpoliere_Z(m_vclDynDGM_Pkt_Re[i], m_vclDynDGM_Pkt_Mi[i]);
+                            m_vclDynDGM_Pkt_Re[i].Z = m_dDynDGM_Grid.Interpoliere_Data(m_vclDynDGM_Pkt_Re[i], m_dDynDGM_Grid.NullValue);
 
-                                m_vclDynDGM_Pkt_Li[i].AddOffset2D_RiWklGon(dWinkel, 0.05);
-                                m_vclDynDGM_Pkt_Mi[i].AddOffset2D_RiWklGon(dWinkel, 0.05);
-                                m_vclDynDGM_Pkt_Re[i].AddOffset2D_RiWklGon(dWinkel, 0.05);
+                            if (!clDGMNew.Punkte.AddNewPunkt(clPt1, null, out nPtIndRe)) return false;
+                            if (!clDGMNew.Punkte.AddNewPunkt(m_vclDynDGM_Pkt_Re[i], null, out nPtIndRe_help)) return false;
+                            nPktZaehler++;
 
-                                m_vclDynDGM_Pkt_Li[i].Z = m_dDynDGM_Grid.Interpoliere_Data(m_vclDynDGM_Pkt_Li[i], m_dDynDGM_Grid.NullValue);
-                                m_vclDynDGM_Pkt_Mi[i].Z = m_dDynDGM_Grid.Interpoliere_Data(m_vclDynDGM_Pkt_Mi[i], m_dDynDGM_Grid.NullValue);
-                                m_vclDynDGM_Pkt_Re[i].Z = m_dDynDGM_Grid.Interpoliere_Data(m_vclDynDGM_Pkt_Re[i], m_dDynDGM_Grid.NullValue);
+                            if (nPtIndLi2 < 0)
+                            {
+                                clDGMNew.AddDreieck(nPtIndLi1, nPtIndLi, nPtIndMi);
+                                clDGMNew.AddDreieck(nPtIndLi1, nPtIndMi, nPtIndMi_help);
+                                clDGMNew.AddDreieck(nPtIndLi1, nPtIndMi1, nPtIndMi_help);
+                                clDGMNew.AddDreieck(nPtIndMi1, nPtIndMi_help, nPtIndRe);
+                                clDGMNew.AddDreieck(nPtIndMi1, nPtIndRe1, nPtIndRe);
+                                clDGMNew.AddDreieck(nPtIndRe1, nPtIndRe, nPtIndRe_help);
+                            }
+                            else
+                            {
+                                clDGMNew.AddDreieck(nPtIndLi1, nPtIndLi, nPtIndMi);
+                                clDGMNew.AddDreieck(nPtIndLi1, nPtIndLi2, nPtIndMi);
+                                clDGMNew.AddDreieck(nPtIndLi2, nPtIndMi, nPtIndMi_help);
+                                clDGMNew.AddDreieck(nPtIndLi2, nPtIndMi1, nPtIndMi_help);
+                                clDGMNew.AddDreieck(nPtIndMi1, nPtIndMi_help, nPtIndRe);
+                                clDGMNew.AddDreieck(nPtIndMi1, nPtIndMi2, nPtIndRe);
+                                clDGMNew.AddDreieck(nPtIndMi2, nPtIndRe, nPtIndRe_help);
+                                clDGMNew.AddDreieck(nPtIndMi2, nPtIndRe1, nPtIndRe_help);
+                            }
+
+                            nPtIndLi1 = nPtIndLi;
+                            nPtIndLi2 = nPtIndMi;
+                            nPtIndMi1 = nPtIndMi_help;
+                            nPtIndMi2 = nPtIndRe;
+                            nPtIndRe1 = nPtIndRe_help;
+
+                            nLastMiOfActSeq = i;
+                        }
+                        if (i == m_nDynDGM_End && bFound == false)
+                        {
+                            if ((m_dDynDGM_Grid.PunktUnterhalbVomRaster_Data(m_vclDynDGM_Pkt_Li[m_nDynDGM_End], ref dHelp))
+                                || (m_dDynDGM_Grid.PunktUnterhalbVomRaster_Data(m_vclDynDGM_Pkt_Mi[m_nDynDGM_End], ref dHelp))
+                                || (m_dDynDGM_Grid.PunktUnterhalbVomRaster_Data(m_vclDynDGM_Pkt_Re[m_nDynDGM_End], ref dHelp)))
+                            {
+                                m_vclDynDGM_Pkt_Li.Insert(m_nDynDGM_End + 1, new Point3D(m_vclDynDGM_Pkt_Li[m_nDynDGM_End]));
+                                m_vclDynDGM_Pkt_Mi.Insert(m_nDynDGM_End + 1, new Point3D(m_vclDynDGM_Pkt_Mi[m_nDynDGM_End]));
+                                m_vclDynDGM_Pkt_Re.Insert(m_nDynDGM_End + 1, new Point3D(m_vclDynDGM_Pkt_Re[m_nDynDGM_End]));
+
+                                dWinkel = m_vclDynDGM_Pkt_Li[m_nDynDGM_End - 1].Richtungswinkel(m_vclDynDGM_Pkt_Li[m_nDynDGM_End]);
+                                m_vclDynDGM_Pkt_Li[m_nDynDGM_End + 1].AddOffset2D_RiWklGon(dWinkel, 0.05);
+                                m_vclDynDGM_Pkt_Li[m_nDynDGM_End + 1].Z = m_dDynDGM_Grid.Interpoliere_Data(m_vclDynDGM_Pkt_Li[m_nDynDGM_End + 1], m_dDynDGM_Grid.NullValue);
+
+                                dWinkel = m_vclDynDGM_Pkt_Mi[m_nDynDGM_End - 1].Richtungswinkel(m_vclDynDGM_Pkt_Mi[m_nDynDGM_End]);
+                                m_vclDynDGM_Pkt_Mi[m_nDynDGM_End + 1].AddOffset2D_RiWklGon(dWinkel, 0.05);
+                                m_vclDynDGM_Pkt_Mi[m_nDynDGM_End + 1].Z = m_dDynDGM_Grid.Interpoliere_Data(m_vclDynDGM_Pkt_Mi[m_nDynDGM_End + 1], m_dDynDGM_Grid.NullValue);
+
+                                dWinkel = m_vclDynDGM_Pkt_Re[m_nDynDGM_End - 1].Richtungswinkel(m_vclDynDGM_Pkt_Re[m_nDynDGM_End]);
+                                m_vclDynDGM_Pkt_Re[m_nDynDGM_End + 1].AddOffset2D_RiWklGon(dWinkel, 0.05);
+                                m_vclDynDGM_Pkt_Re[m_nDynDGM_End + 1].Z = m_dDynDGM_Grid.Interpoliere_Data(m_vclDynDGM_Pkt_Re[m_nDynDGM_End + 1], m_dDynDGM_Grid.NullValue);
+
+                                m_nDynDGM_End++;
                             }
                         }
-                        dWinkel = m_vclDynDGM_Pkt_Li[i].Richtungswinkel(m_vclDynDGM_Pkt_Mi[i]);
-                        clPt1 = new Point3D(m_vclDynDGM_Pkt_Li[i]);
-                        clPt1.AddOffset2D_RiWklGon(dWinkel, 0.05);
-                        clPt1.Interpoliere_Z(m_vclDynDGM_Pkt_Li[i], m_vclDynDGM_Pkt_Mi[i]);
-                        m_vclDynDGM_Pkt_Li[i].Z = m_dDynDGM_Grid.Interpoliere_Data(m_vclDynDGM_Pkt_Li[i], m_dDynDGM_Grid.NullValue);
-
-                        if (!clDGMNew.Punkte.AddNewPunkt(m_vclDynDGM_Pkt_Li[i], null, out nPtIndLi)) return false;
-                        if (!clDGMNew.Punkte.AddNewPunkt(clPt1, null, out nPtIndMi)) return false;
-                        if (!clDGMNew.Punkte.AddNewPunkt(m_vclDynDGM_Pkt_Mi[i], null, out nPtIndMi_help)) return false;
-                        dWinkel = m_vclDynDGM_Pkt_Re[i].Richtungswinkel(m_vclDynDGM_Pkt_Mi[i]);
-                        clPt1 = new Point3D(m_vclDynDGM_Pkt_Re[i]);
-                        clPt1.AddOffset2D_RiWklGon(dWinkel, 0.05);
-                        clPt1.Interpoliere_Z(m_vclDynDGM_Pkt_Re[i], m_vclDynDGM_Pkt_Mi[i]);
-                        m_vclDynDGM_Pkt_Re[i].Z = m_dDynDGM_Grid.Interpoliere_Data(m_vclDynDGM_Pkt_Re[i], m_dDynDGM_Grid.NullValue);
-
-                        if (!clDGMNew.Punkte.AddNewPunkt(clPt1, null, out nPtIndRe)) return false;
-                        if (!clDGMNew.Punkte.AddNewPunkt(m_vclDynDGM_Pkt_Re[i], null, out nPtIndRe_help)) return false;
-                        nPktZaehler++;
-
-                        if (nPtIndLi2 < 0)
-                        {
-                            clDGMNew.AddDreieck(nPtIndLi1, nPtIndLi, nPtIndMi);
-                            clDGMNew.AddDreieck(nPtIndLi1, nPtIndMi, nPtIndMi_help);
-                            clDGMNew.AddDreieck(nPtIndLi1, nPtIndMi1, nPtIndMi_help);
-                            clDGMNew.AddDreieck(nPtIndMi1, nPtIndMi_help, nPtIndRe);
-                            clDGMNew.AddDreieck(nPtIndMi1, nPtIndRe1, nPtIndRe);
-                            clDGMNew.AddDreieck(nPtIndRe1, nPtIndRe, nPtIndRe_help);
-                        }
-                        else
-                        {
-                            clDGMNew.AddDreieck(nPtIndLi1, nPtIndLi, nPtIndMi);
-                            clDGMNew.AddDreieck(nPtIndLi1, nPtIndLi2, nPtIndMi);
-                            clDGMNew.AddDreieck(nPtIndLi2, nPtIndMi, nPtIndMi_help);
-                            clDGMNew.AddDreieck(nPtIndLi2, nPtIndMi1, nPtIndMi_help);
-                            clDGMNew.AddDreieck(nPtIndMi1, nPtIndMi_help, nPtIndRe);
-                            clDGMNew.AddDreieck(nPtIndMi1, nPtIndMi2, nPtIndRe);
-                            clDGMNew.AddDreieck(nPtIndMi2, nPtIndRe, nPtIndRe_help);
-                            clDGMNew.AddDreieck(nPtIndMi2, nPtIndRe1, nPtIndRe_help);
-                        }
-
-                        nPtIndLi1 = nPtIndLi;
-                        nPtIndLi2 = nPtIndMi;
-                        nPtIndMi1 = nPtIndMi_help;
-                        nPtIndMi2 = nPtIndRe;
-                        nPtIndRe1 = nPtIndRe_help;
-
-                        nLastMiOfActSeq = i;
                     }
-                    if (i == m_nDynDGM_End && bFound == false)
+                    catch
                     {
-                        if ((m_dDynDGM_Grid.PunktUnterhalbVomRaster_Data(m_vclDynDGM_Pkt_Li[m_nDynDGM_End], ref dHelp))
-                            || (m_dDynDGM_Grid.PunktUnterhalbVomRaster_Data(m_vclDynDGM_Pkt_Mi[m_nDynDGM_End], ref dHelp))
-                            || (m_dDynDGM_Grid.PunktUnterhalbVomRaster_Data(m_vclDynDGM_Pkt_Re[m_nDynDGM_End], ref dHelp)))
+                        return false;
+                    }
+                }
+                if (clDGMNew.Dreiecke.Count > 0)
+                {
+                    if (bDrawDGM) iDynDGM_Draw(clDGMNew);
+
+                    DynDGM_CheckRangeOfGrid(clDGMNew.Punkte.m_dR_min, clDGMNew.Punkte.m_dR_max, clDGMNew.Punkte.m_dH_min, clDGMNew.Punkte.m_dH_max, 0);
+
+                    Point3D clPtHelp = new Point3D(), clPtHelp1;
+                    nLastMiOfActSeq = -1;
+
+                    int nRli = 0, nHli = 0, nRre = 0, nHre = 0, nRre1, nHre1, q, r;
+                    m_dDynDGM_Grid.GkToRasterIndex(ref nRli, ref nHli, new Point3D(clDGMNew.Punkte.m_dR_min, clDGMNew.Punkte.m_dH_min, 0));
+                    m_dDynDGM_Grid.GkToRasterIndex(ref nRre, ref nHre, new Point3D(clDGMNew.Punkte.m_dR_max, clDGMNew.Punkte.m_dH_max, 0));
+                    nRre1 = System.Math.Min(nRre + 1, m_dDynDGM_Grid.Count_RX);
+                    nHre1 = System.Math.Min(nHre + 1, m_dDynDGM_Grid.Count_HY);
+
+                    for (q = nRli; q < nRre1; q++)
+                    {
+                        for (r = nHli; r < nHre1; r++)
                         {
-                            m_vclDynDGM_Pkt_Li.Insert(m_nDynDGM_End + 1, new Point3D(m_vclDynDGM_Pkt_Li[m_nDynDGM_End]));
-                            m_vclDynDGM_Pkt_Mi.Insert(m_nDynDGM_End + 1, new Point3D(m_vclDynDGM_Pkt_Mi[m_nDynDGM_End]));
-                            m_vclDynDGM_Pkt_Re.Insert(m_nDynDGM_End + 1, new Point3D(m_vclDynDGM_Pkt_Re[m_nDynDGM_End]));
+                            m_dDynDGM_Grid.PunktKoordinaten(clPtHelp, q, r);
+                            clPtHelp1 = clPtHelp;
+                            if (clPtHelp1.X < clDGMNew.Punkte.m_dR_min || clPtHelp1.X > clDGMNew.Punkte.m_dR_max) continue;
+                            if (clPtHelp1.Y < clDGMNew.Punkte.m_dH_min || clPtHelp1.Y > clDGMNew.Punkte.m_dH_max) continue;
+                            if (clDGMNew.InterpolPktHoehe(clPtHelp1, ref nLastMiOfActSeq))
+                                m_dDynDGM_Grid.Data[q][r].Value = clPtHelp1.Z;
 
-                            dWinkel = m_vclDynDGM_Pkt_Li[m_nDynDGM_End - 1].Richtungswinkel(m_vclDynDGM_Pkt_Li[m_nDynDGM_End]);
-                            m_vclDynDGM_Pkt_Li[m_nDynDGM_End + 1].AddOffset2D_RiWklGon(dWinkel, 0.05);
-                            m_vclDynDGM_Pkt_Li[m_nDynDGM_End + 1].Z = m_dDynDGM_Grid.Interpoliere_Data(m_vclDynDGM_Pkt_Li[m_nDynDGM_End + 1], m_dDynDGM_Grid.NullValue);
-
-                            dWinkel = m_vclDynDGM_Pkt_Mi[m_nDynDGM_End - 1].Richtungswinkel(m_vclDynDGM_Pkt_Mi[m_nDynDGM_End]);
-                            m_vclDynDGM_Pkt_Mi[m_nDynDGM_End + 1].AddOffset2D_RiWklGon(dWinkel, 0.05);
-                            m_vclDynDGM_Pkt_Mi[m_nDynDGM_End + 1].Z = m_dDynDGM_Grid.Interpoliere_Data(m_vclDynDGM_Pkt_Mi[m_nDynDGM_End + 1], m_dDynDGM_Grid.NullValue);
-
-                            dWinkel = m_vclDynDGM_Pkt_Re[m_nDynDGM_End - 1].Richtungswinkel(m_vclDynDGM_Pkt_Re[m_nDynDGM_End]);
-                            m_vclDynDGM_Pkt_Re[m_nDynDGM_End + 1].AddOffset2D_RiWklGon(dWinkel, 0.05);
-                            m_vclDynDGM_Pkt_Re[m_nDynDGM_End + 1].Z = m_dDynDGM_Grid.Interpoliere_Data(m_vclDynDGM_Pkt_Re[m_nDynDGM_End + 1], m_dDynDGM_Grid.NullValue);
-
-                            m_nDynDGM_End++;
                         }
                     }
                 }
-                catch
-                {
-                }
+                return true;
             }
-            if (clDGMNew.Dreiecke.Count > 0)
+            finally
             {
-                if (bDrawDGM) iDynDGM_Draw(clDGMNew);
-
-                DynDGM_CheckRangeOfGrid(clDGMNew.Punkte.m_dR_min, clDGMNew.Punkte.m_dR_max, clDGMNew.Punkte.m_dH_min, clDGMNew.Punkte.m_dH_max, 0);
-
-                Point3D clPtHelp = new Point3D(), clPtHelp1;
-                nLastMiOfActSeq = -1;
-
-                int nRli = 0, nHli = 0, nRre = 0, nHre = 0, nRre1, nHre1, q, r;
-                m_dDynDGM_Grid.GkToRasterIndex(ref nRli, ref nHli, new Point3D(clDGMNew.Punkte.m_dR_min, clDGMNew.Punkte.m_dH_min, 0));
-                m_dDynDGM_Grid.GkToRasterIndex(ref nRre, ref nHre, new Point3D(clDGMNew.Punkte.m_dR_max, clDGMNew.Punkte.m_dH_max, 0));
-                nRre1 = System.Math.Min(nRre + 1, m_dDynDGM_Grid.Count_RX);
-                nHre1 = System.Math.Min(nHre + 1, m_dDynDGM_Grid.Count_HY);
-
-                for (q = nRli; q < nRre1; q++)
-                {
-                    for (r = nHli; r < nHre1; r++)
-                    {
-                        m_dDynDGM_Grid.PunktKoordinaten(clPtHelp, q, r);
-                        clPtHelp1 = clPtHelp;
-                        if (clPtHelp1.X < clDGMNew.Punkte.m_dR_min || clPtHelp1.X > clDGMNew.Punkte.m_dR_max) continue;
-                        if (clPtHelp1.Y < clDGMNew.Punkte.m_dH_min || clPtHelp1.Y > clDGMNew.Punkte.m_dH_max) continue;
-                        if (clDGMNew.InterpolPktHoehe(clPtHelp1, ref nLastMiOfActSeq))
-                            m_dDynDGM_Grid.Data[q][r].Value = clPtHelp1.Z;
-
-                    }
-                }
+                CLgtcTG.georoundoff = dRoundOff;
             }
-            CLgtcTG.georoundoff = dRoundOff;
-            return true;
         }
         protected virtual bool DynDGM_InsertSequence_UsingGrid_V5(bool bDrawDGM)
         {
