@@ -254,7 +254,11 @@ namespace aldenor.DGM
                     {
                         if ((m_clBrks[nAktBrkInd][0] == nIndPkt1 && m_clBrks[nAktBrkInd][1] == nIndPkt2) ||
                             (m_clBrks[nAktBrkInd][0] == nIndPkt2 && m_clBrks[nAktBrkInd][1] == nIndPkt1))
+                        {
                             m_clBrks.RemoveAt(nAktBrkInd);
+                            nAktBrkInd--;
+                            continue;
+                        }
                     }
                     if (!(BRK_SplitPolygon2P(m_clBrks[nAktBrkInd], nIndPkt1, nIndPkt2))) return false;
                 } // For Available Bruchkante
