@@ -252,6 +252,13 @@ namespace aldenor.DGM
                     m_dZ_max = Math.Max(m_dZ_max, Punkte[i].Koordinaten.Z);
                 }
             }
+
+            R_min = m_dR_min;
+            R_max = m_dR_max;
+            H_min = m_dH_min;
+            H_max = m_dH_max;
+            Z_min = m_dZ_min;
+            Z_max = m_dZ_max;
         }
 
         // Einen Punkt aus einer Inputzeile scannen
@@ -335,6 +342,10 @@ namespace aldenor.DGM
 
             // Einlesen des 1. Punktes
             string szInput = clReader.ReadLine();
+            if (szInput == null)
+            {
+                return false;
+            }
             szInput = szInput.Trim();
             if (clReader.EndOfStream)
             {
@@ -477,37 +488,45 @@ namespace aldenor.DGM
                 return false;
             }
 
-            // Scannen der Punkte; Ermittlung der min- und max-Koordinaten
-            // Koordinaten der Punkte in eine Gittermatrix einfügen
-            if (!IstRasterFile(clReader, out lAnzS, out lAnzZ))
+            try
             {
-                clReader.Close();
-                return false;
-            }
-            // Datei zurück an den Anfang setzen
-            clReader.BaseStream.Position = 0;
-            clReader.DiscardBufferedData();
-
-            // Datenfelder im Object entsprechend der Anzahl der
-            // Gitterpunkte anlegen
-            m_lyh = lAnzZ;
-            m_lxr = lAnzS;
-
-            for (int y = 0; y < m_lyh; y++)
-            {
-                for (int x = 0; x < m_lxr; x++)
+                // Scannen der Punkte; Ermittlung der min- und max-Koordinaten
+                // Koordinaten der Punkte in eine Gittermatrix einfügen
+                if (!IstRasterFile(clReader, out lAnzS, out lAnzZ))
                 {
-                    // Scannen der Punkte; Ermittlung der min- und max-Koordinaten
-                    // Koordinaten der Punkte in eine Gittermatrix einfügen
-                    szInput = clReader.ReadLine();
+                    clReader.Close();
+                    return false;
+                }
+                // Datei zurück an den Anfang setzen
+                clReader.BaseStream.Position = 0;
+                clReader.DiscardBufferedData();
 
-                    Scan_Inputzeile(szInput, out szPtNr, clPkt);
+                // Datenfelder im Object entsprechend der Anzahl der
+                // Gitterpunkte anlegen
+                m_lyh = lAnzZ;
+                m_lxr = lAnzS;
 
-                    Punkte.AddNewPunkt(clPkt, szPtNr, out lPunkt);
+                for (int y = 0; y < m_lyh; y++)
+                {
+                    for (int x = 0; x < m_lxr; x++)
+                    {
+                        // Scannen der Punkte; Ermittlung der min- und max-Koordinaten
+                        // Koordinaten der Punkte in eine Gittermatrix einfügen
+                        szInput = clReader.ReadLine();
+
+                        if (!Scan_Inputzeile(szInput, out szPtNr, clPkt))
+                        {
+                            return false;
+                        }
+
+                        Punkte.AddNewPunkt(clPkt, szPtNr, out lPunkt);
+                    }
                 }
             }
-
-            clReader.Close();
+            finally
+            {
+                clReader.Close();
+            }
 
             return true;
         }
@@ -530,7 +549,7 @@ namespace aldenor.DGM
                 return false;
             }
 
-            m_csPktPathName = clDlg.FileName;
+            FileName_Pkt = clDlg.FileName;
 
             return true;
         }
