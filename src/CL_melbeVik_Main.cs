@@ -32,48 +32,54 @@ namespace aldenor.DGM
             {
                 return false;
             }
-            // DG3-Datei Format erkennen
-            bRet = true;
-            String sRead = "";
-            char[] charArray = clReader.ReadChars(18);
-            if (charArray[0] != 'G')
+            try
             {
-                clReader.BaseStream.Position = 0;
-                sRead = clReader.ReadString();
-            }
-            else
-            {
-                sRead = new String(charArray);
-            }
+                // DG3-Datei Format erkennen
+                bRet = true;
+                String sRead = "";
+                char[] charArray = clReader.ReadChars(18);
+                if (charArray[0] != 'G')
+                {
+                    clReader.BaseStream.Position = 0;
+                    sRead = clReader.ReadString();
+                }
+                else
+                {
+                    sRead = new String(charArray);
+                }
 
-            lVersion = 0;
-            if (sRead.Contains(melbeVikRes.DgmDGXversion))
-                lVersion = int.Parse(sRead.Substring(11, 3));
-            switch (lVersion)
-            {
-                case 0:
-                case 1://Version 1
-                    bRet = LoadKomplett_DG3_V1(clReader);
-                    break;
-                case 2:
-                    bRet = LoadKomplett_DG3_V2(clReader);
-                    break;
-                case 3:
-                    bRet = LoadKomplett_DG3_V3(clReader, bPkteImWCS);
-                    break;
-                case 4:
-                    bRet = LoadKomplett_DG3_V4(clReader, bPkteImWCS);
-                    break;
+                lVersion = 0;
+                if (sRead.Contains(melbeVikRes.DgmDGXversion))
+                    lVersion = int.Parse(sRead.Substring(11, 3));
+                switch (lVersion)
+                {
+                    case 0:
+                    case 1://Version 1
+                        bRet = LoadKomplett_DG3_V1(clReader);
+                        break;
+                    case 2:
+                        bRet = LoadKomplett_DG3_V2(clReader);
+                        break;
+                    case 3:
+                        bRet = LoadKomplett_DG3_V3(clReader, bPkteImWCS);
+                        break;
+                    case 4:
+                        bRet = LoadKomplett_DG3_V4(clReader, bPkteImWCS);
+                        break;
 
-                case 5:
-                case 6:
-                    bRet = LoadKomplett(clReader, lVersion, bPkteImWCS);
-                    break;
-                default:
-                    bRet = false;
-                    break;
+                    case 5:
+                    case 6:
+                        bRet = LoadKomplett(clReader, lVersion, bPkteImWCS);
+                        break;
+                    default:
+                        bRet = false;
+                        break;
+                }
             }
-            clReader.Close();
+            finally
+            {
+                clReader.Close();
+            }
             if (bRet && bPkteImWCS)
                 TransAllPktToWcs();
             return bRet;
@@ -221,7 +227,7 @@ namespace aldenor.DGM
                     }
                     dFlag = clReader.ReadDouble();
                 }
-                catch { }
+                catch { break; }
                 // Punkte reproduzieren
                 for (int iPkt = 0; iPkt < 3; iPkt++)
                 {
@@ -274,68 +280,74 @@ namespace aldenor.DGM
             if (clXYZWriter == null || clXYZWriter == null)
                 return DGM_Result.ERR_OpeningSaveFile;
 
-            // Dateikennung und Verions-Nr. schreiben
-            clXYZWriter.Write(melbeVikRes.DgmDGXversion_6);
-
-            clXYZWriter.Write(m_bMit_Attributen);
-            clXYZWriter.Write(m_bIsDynDGM);
-            clXYZWriter.Write(m_bImBksTrianguliert);
-            m_clBks.Save(clXYZWriter);
-
-            // PUNKTE
-            clXYZWriter.Write(m_clPunkte.Count);  // Anzahl Punkte
-            for (int lIndex = 0; lIndex < m_clPunkte.Count; lIndex++)
+            try
             {
-                Point3D pPkt = KoordWcs(lIndex);
-                clXYZWriter.Write(m_clPunkte[lIndex].m_csPunktNr);
-                clXYZWriter.Write(pPkt.X);
-                clXYZWriter.Write(pPkt.Y);
-                clXYZWriter.Write(pPkt.Z);
-                clXYZWriter.Write(m_clPunkte[lIndex].m_dAttribut);
-            }
+                // Dateikennung und Verions-Nr. schreiben
+                clXYZWriter.Write(melbeVikRes.DgmDGXversion_6);
 
-            // DREIECKE
-            clXYZWriter.Write(m_clDreieck.Count);  // Anzahl Dreiecke
-            int lTemp1, lTemp2, lTemp3;
-            for (int lIndDreieck = 0; lIndDreieck < m_clDreieck.Count; lIndDreieck++)
-            {
-                // Prüfen, ob Dreieck im Rechtssystem definiert wurde
-                lTemp1 = m_clDreieck[lIndDreieck].m_lIndPkt1;
-                lTemp2 = m_clDreieck[lIndDreieck].m_lIndPkt2;
-                lTemp3 = m_clDreieck[lIndDreieck].m_lIndPkt3;
-                if (m_clPunkte.SIDE(lTemp1, lTemp2, lTemp3) < 0)
+                clXYZWriter.Write(m_bMit_Attributen);
+                clXYZWriter.Write(m_bIsDynDGM);
+                clXYZWriter.Write(m_bImBksTrianguliert);
+                m_clBks.Save(clXYZWriter);
+
+                // PUNKTE
+                clXYZWriter.Write(m_clPunkte.Count);  // Anzahl Punkte
+                for (int lIndex = 0; lIndex < m_clPunkte.Count; lIndex++)
                 {
-                    // Reihenfolge der Punkte im Dreieck ändern
-                    m_clDreieck[lIndDreieck].m_lIndPkt1 = lTemp2;
-                    m_clDreieck[lIndDreieck].m_lIndPkt2 = lTemp1;
+                    Point3D pPkt = KoordWcs(lIndex);
+                    clXYZWriter.Write(m_clPunkte[lIndex].m_csPunktNr);
+                    clXYZWriter.Write(pPkt.X);
+                    clXYZWriter.Write(pPkt.Y);
+                    clXYZWriter.Write(pPkt.Z);
+                    clXYZWriter.Write(m_clPunkte[lIndex].m_dAttribut);
                 }
-                clXYZWriter.Write(m_clDreieck[lIndDreieck].m_lIndPkt1);
-                clXYZWriter.Write(m_clDreieck[lIndDreieck].m_lIndPkt2);
-                clXYZWriter.Write(m_clDreieck[lIndDreieck].m_lIndPkt3);
-                clXYZWriter.Write(m_clDreieck[lIndDreieck].m_lFlag);
-            }
 
-            // Rand und Bruchkanten
-            clXYZWriter.Write(m_bMit_Bruchkanten);
-            clXYZWriter.Write(m_bMit_Aussenrand);
-            clXYZWriter.Write(m_bMit_Innenrand);
-
-            // Rand gegen Uhrzeiger sortieren
-            if (m_bMit_Aussenrand)
-            {
-                m_clRand.GegenUhrzeigersinn(m_clPunkte);
-                m_clRand.Save(clXYZWriter);
-            }
-            if (m_bMit_Bruchkanten || m_bMit_Innenrand)
-            {
-                clXYZWriter.Write(m_clBrks.Count);  // Anzahl Bruchkantenpolygone
-                for (int i = 0; i < m_clBrks.Count; i++)
+                // DREIECKE
+                clXYZWriter.Write(m_clDreieck.Count);  // Anzahl Dreiecke
+                int lTemp1, lTemp2, lTemp3;
+                for (int lIndDreieck = 0; lIndDreieck < m_clDreieck.Count; lIndDreieck++)
                 {
-                    m_clBrks[i].Save(clXYZWriter);
+                    // Prüfen, ob Dreieck im Rechtssystem definiert wurde
+                    lTemp1 = m_clDreieck[lIndDreieck].m_lIndPkt1;
+                    lTemp2 = m_clDreieck[lIndDreieck].m_lIndPkt2;
+                    lTemp3 = m_clDreieck[lIndDreieck].m_lIndPkt3;
+                    if (m_clPunkte.SIDE(lTemp1, lTemp2, lTemp3) < 0)
+                    {
+                        // Reihenfolge der Punkte im Dreieck ändern
+                        m_clDreieck[lIndDreieck].m_lIndPkt1 = lTemp2;
+                        m_clDreieck[lIndDreieck].m_lIndPkt2 = lTemp1;
+                    }
+                    clXYZWriter.Write(m_clDreieck[lIndDreieck].m_lIndPkt1);
+                    clXYZWriter.Write(m_clDreieck[lIndDreieck].m_lIndPkt2);
+                    clXYZWriter.Write(m_clDreieck[lIndDreieck].m_lIndPkt3);
+                    clXYZWriter.Write(m_clDreieck[lIndDreieck].m_lFlag);
                 }
-            }
 
-            clXYZWriter.Close();
+                // Rand und Bruchkanten
+                clXYZWriter.Write(m_bMit_Bruchkanten);
+                clXYZWriter.Write(m_bMit_Aussenrand);
+                clXYZWriter.Write(m_bMit_Innenrand);
+
+                // Rand gegen Uhrzeiger sortieren
+                if (m_bMit_Aussenrand)
+                {
+                    m_clRand.GegenUhrzeigersinn(m_clPunkte);
+                    m_clRand.Save(clXYZWriter);
+                }
+                if (m_bMit_Bruchkanten || m_bMit_Innenrand)
+                {
+                    clXYZWriter.Write(m_clBrks.Count);  // Anzahl Bruchkantenpolygone
+                    for (int i = 0; i < m_clBrks.Count; i++)
+                    {
+                        m_clBrks[i].Save(clXYZWriter);
+                    }
+                }
+
+            }
+            finally
+            {
+                clXYZWriter.Close();
+            }
             return DGM_Result.OK;
         }
 
@@ -637,7 +649,7 @@ namespace aldenor.DGM
             for (int lIndex = 0; lIndex < m_clPunkte.Count; lIndex++)
             {
                 Point3D pPkt = KoordWcs(lIndex);
-                char[] sc_lPunktNr = m_clPunkte[lIndex].m_csPunktNr.PadRight(10, '\x0').ToCharArray();
+                char[] sc_lPunktNr = m_clPunkte[lIndex].m_csPunktNr.PadRight(10, '\x0').Substring(0, 10).ToCharArray();
                 clXYZWriter.Write(sc_lPunktNr);
                 clXYZWriter.Write(pPkt.X);
                 clXYZWriter.Write(pPkt.Y);
@@ -705,79 +717,85 @@ namespace aldenor.DGM
             System.IO.StreamReader clReader = new StreamReader(csFilename);
             if (clReader == null)
                 return (false);
-            while (clReader.Peek() > -1)
+            try
             {
-                CL_melbeVik_Punkt clNewPunkt = new CL_melbeVik_Punkt();
-                csLine = clReader.ReadLine();
-                csToken = csLine.Split(cF);
-                if (csToken[0].Trim().StartsWith("PK"))
+                while (clReader.Peek() > -1)
                 {
-                    if (csToken.Length < 6) continue;
-                    clNewPunkt.m_csPunktNr = csToken[0].Trim();
-                    csLine = csToken[1].Trim();
-                    clNewPunkt.m_dKoord.X = double.Parse(csToken[3], m_clApp.m_IO_CultureInfo);
-                    clNewPunkt.m_dKoord.Y = double.Parse(csToken[4], m_clApp.m_IO_CultureInfo);
-                    clNewPunkt.m_dKoord.Z = double.Parse(csToken[5], m_clApp.m_IO_CultureInfo);
-                    clNewPunkt.m_bBeruecksichtigen = true;
-                    clNewPunkt.m_lID = ++lPkt;
-                    m_clPunkte.Add(clNewPunkt);
-                    if (m_clPunkte.Count == 1)
+                    CL_melbeVik_Punkt clNewPunkt = new CL_melbeVik_Punkt();
+                    csLine = clReader.ReadLine();
+                    csToken = csLine.Split(cF);
+                    if (csToken[0].Trim().StartsWith("PK"))
                     {
-                        R_min = clNewPunkt.m_dKoord.X; R_max = clNewPunkt.m_dKoord.X;
-                        H_min = clNewPunkt.m_dKoord.Y; H_max = clNewPunkt.m_dKoord.Y;
-                        Z_min = clNewPunkt.m_dKoord.Z; Z_max = clNewPunkt.m_dKoord.Z;
-                    }
-                    else
-                    {
-                        R_min = Math.Min(R_min, clNewPunkt.m_dKoord.X); R_max = Math.Max(R_max, clNewPunkt.m_dKoord.X);
-                        H_min = Math.Min(H_min, clNewPunkt.m_dKoord.Y); H_max = Math.Max(H_max, clNewPunkt.m_dKoord.Y);
-                        Z_min = Math.Min(Z_min, clNewPunkt.m_dKoord.Z); Z_max = Math.Max(Z_max, clNewPunkt.m_dKoord.Z);
-                    }
-                }
-                else if (csToken[0].Trim().StartsWith("LI"))
-                {
-                    // Bruchkante  LI "Typ" "BeginPkt Nr." "EndPkt Nr."
-                    if (bFirst)
-                    {
-                        if (!m_clPunkte.CheckIdentPkt(m_clApp.m_dPktFangRadius))
+                        if (csToken.Length < 6) continue;
+                        clNewPunkt.m_csPunktNr = csToken[0].Trim();
+                        csLine = csToken[1].Trim();
+                        clNewPunkt.m_dKoord.X = double.Parse(csToken[3], m_clApp.m_IO_CultureInfo);
+                        clNewPunkt.m_dKoord.Y = double.Parse(csToken[4], m_clApp.m_IO_CultureInfo);
+                        clNewPunkt.m_dKoord.Z = double.Parse(csToken[5], m_clApp.m_IO_CultureInfo);
+                        clNewPunkt.m_bBeruecksichtigen = true;
+                        clNewPunkt.m_lID = ++lPkt;
+                        m_clPunkte.Add(clNewPunkt);
+                        if (m_clPunkte.Count == 1)
                         {
+                            R_min = clNewPunkt.m_dKoord.X; R_max = clNewPunkt.m_dKoord.X;
+                            H_min = clNewPunkt.m_dKoord.Y; H_max = clNewPunkt.m_dKoord.Y;
+                            Z_min = clNewPunkt.m_dKoord.Z; Z_max = clNewPunkt.m_dKoord.Z;
+                        }
+                        else
+                        {
+                            R_min = Math.Min(R_min, clNewPunkt.m_dKoord.X); R_max = Math.Max(R_max, clNewPunkt.m_dKoord.X);
+                            H_min = Math.Min(H_min, clNewPunkt.m_dKoord.Y); H_max = Math.Max(H_max, clNewPunkt.m_dKoord.Y);
+                            Z_min = Math.Min(Z_min, clNewPunkt.m_dKoord.Z); Z_max = Math.Max(Z_max, clNewPunkt.m_dKoord.Z);
+                        }
+                    }
+                    else if (csToken[0].Trim().StartsWith("LI"))
+                    {
+                        // Bruchkante  LI "Typ" "BeginPkt Nr." "EndPkt Nr."
+                        if (bFirst)
+                        {
+                            if (!m_clPunkte.CheckIdentPkt(m_clApp.m_dPktFangRadius))
+                            {
+                                clReader.Close();
+                                return (false);
+                            }
+                            m_bKOO_modified = m_clPunkte.m_lAnzPktIdent > 0;
+                            if (m_bKOO_modified && ErrorDateiOpen)
+                                ErrInfo_IdentPunkte();
+                            bFirst = false;
+                        }
+                        if (csToken.Length < 3) continue;
+                        CL_melbeVik_POLYGON clLine = new CL_melbeVik_POLYGON();
+                        csToken[1] = csToken[1].Trim().Replace(@"=", "");
+                        csToken[2] = csToken[2].Trim().Replace(@"=", "");
+                        clLine.m_eTyp = E_melbeVik_Poly.BRUCHKANTE;
+                        bool bSorted = false;
+                        int lPkt1 = m_clPunkte.IndexNrSorted(csToken[1], out bSorted);
+                        int lPkt2 = m_clPunkte.IndexNrSorted(csToken[2], out bSorted);
+                        if (lPkt1 < 0)  // nein
+                        {
+                            ErrorMessage(34055, melbeVikRes.IDS_DGMLIB_34055, DGM_ErrorLevel.DGM_FATAL_ERROR, csToken[1]);
                             clReader.Close();
                             return (false);
                         }
-                        m_bKOO_modified = m_clPunkte.m_lAnzPktIdent > 0;
-                        if (m_bKOO_modified && ErrorDateiOpen)
-                            ErrInfo_IdentPunkte();
-                        bFirst = false;
+                        if (lPkt2 < 0)  // nein
+                        {
+                            ErrorMessage(34055, melbeVikRes.IDS_DGMLIB_34055, DGM_ErrorLevel.DGM_FATAL_ERROR, csToken[2]);
+                            clReader.Close();
+                            return (false);
+                        }
+                        clLine.Add(lPkt1);
+                        clLine.Add(lPkt2);
+                        clLine.Extremwerte(m_clPunkte);
+                        m_clBrks.Add(clLine);
+                        m_bMit_Bruchkanten = true;
+                        m_bBRK_modified = true;
                     }
-                    if (csToken.Length < 3) continue;
-                    CL_melbeVik_POLYGON clLine = new CL_melbeVik_POLYGON();
-                    csToken[1] = csToken[1].Trim().Replace(@"=", "");
-                    csToken[2] = csToken[2].Trim().Replace(@"=", "");
-                    clLine.m_eTyp = E_melbeVik_Poly.BRUCHKANTE;
-                    bool bSorted = false;
-                    int lPkt1 = m_clPunkte.IndexNrSorted(csToken[1], out bSorted);
-                    int lPkt2 = m_clPunkte.IndexNrSorted(csToken[2], out bSorted);
-                    if (lPkt1 < 0)  // nein
-                    {
-                        ErrorMessage(34055, melbeVikRes.IDS_DGMLIB_34055, DGM_ErrorLevel.DGM_FATAL_ERROR, csToken[1]);
-                        clReader.Close();
-                        return (false);
-                    }
-                    if (lPkt2 < 0)  // nein
-                    {
-                        ErrorMessage(34055, melbeVikRes.IDS_DGMLIB_34055, DGM_ErrorLevel.DGM_FATAL_ERROR, csToken[2]);
-                        clReader.Close();
-                        return (false);
-                    }
-                    clLine.Add(lPkt1);
-                    clLine.Add(lPkt2);
-                    clLine.Extremwerte(m_clPunkte);
-                    m_clBrks.Add(clLine);
-                    m_bMit_Bruchkanten = true;
-                    m_bBRK_modified = true;
                 }
             }
-            clReader.Close();
+            finally
+            {
+                clReader.Close();
+            }
             m_BasePoint.X = R_min;
             m_BasePoint.Y = H_min;
             m_bKOO_modified |= m_clPunkte.DelDoppeltePunkte();
@@ -928,6 +946,8 @@ namespace aldenor.DGM
                 {
                     csLine = csLine.Substring(2);
                     csLine = REB_ScanPunkt_DA45(csLine, out clNewPunkt2);
+                    if (clNewPunkt2 != null)
+                        clNewPunkt2.m_lID = clNewPunkt.m_lID + 1;
                 }
             }
 
