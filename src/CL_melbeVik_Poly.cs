@@ -151,7 +151,7 @@ namespace aldenor.DGM
         /// </summary>       
         internal void Extremwerte(CL_melbeVik_Punkte clPunkte)
         {
-            if (clPunkte.Count == 0)
+            if (m_alPktIndex.Count == 0)
             {
                 this.m_dXmin = 0;
                 this.m_dXmax = 0;
@@ -160,16 +160,16 @@ namespace aldenor.DGM
             }
             else
             {
-                m_dXmin = clPunkte[0].m_dKoord.X;
-                m_dXmax = clPunkte[0].m_dKoord.X;
-                m_dYmin = clPunkte[0].m_dKoord.Y;
-                m_dYmax = clPunkte[0].m_dKoord.Y;
-                for (int k = 1; k < clPunkte.Count; k++)
+                m_dXmin = clPunkte[this[0]].m_dKoord.X;
+                m_dXmax = clPunkte[this[0]].m_dKoord.X;
+                m_dYmin = clPunkte[this[0]].m_dKoord.Y;
+                m_dYmax = clPunkte[this[0]].m_dKoord.Y;
+                for (int k = 1; k < m_alPktIndex.Count; k++)
                 {
-                    m_dXmin = Math.Min(m_dXmin, clPunkte[k].m_dKoord.X);
-                    m_dXmax = Math.Max(m_dXmax, clPunkte[k].m_dKoord.X);
-                    m_dYmin = Math.Min(m_dYmin, clPunkte[k].m_dKoord.Y);
-                    m_dYmax = Math.Max(m_dYmax, clPunkte[k].m_dKoord.Y);
+                    m_dXmin = Math.Min(m_dXmin, clPunkte[this[k]].m_dKoord.X);
+                    m_dXmax = Math.Max(m_dXmax, clPunkte[this[k]].m_dKoord.X);
+                    m_dYmin = Math.Min(m_dYmin, clPunkte[this[k]].m_dKoord.Y);
+                    m_dYmax = Math.Max(m_dYmax, clPunkte[this[k]].m_dKoord.Y);
                 }
             }
         }
