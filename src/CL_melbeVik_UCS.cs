@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 
 using aldenor.Matrix;
@@ -86,11 +87,11 @@ namespace aldenor.DGM
             {
                 for( int j = 0; j < 4; j++ )
                 {
-                    s = etr.ReadLine();
-                    s = s.Replace(".", ",");
                     try
                     {
-                        m_MatUcsToWcs[i,j] = Double.Parse( s );
+                        s = etr.ReadLine();
+                        s = s.Replace(",", ".");
+                        m_MatUcsToWcs[i,j] = Double.Parse( s, CultureInfo.InvariantCulture );
                     }
                     catch
                     {
