@@ -615,6 +615,7 @@ namespace aldenor.DGM
 	    {
 	        // Switching between RB_Komma and RB_Punkt raises this handler for both buttons, so the
 	        // preview is rebuilt twice. In user mode the change waits for Save, Load or OK.
+	        if( m_bEventOff ) return;
 	        if( m_bUseDefaultFmt )
 	        {
 	            GetDlgItemsData();      // Änderungen nach linksher (Panel -> Daten) durchführen
@@ -775,6 +776,7 @@ namespace aldenor.DGM
 					itemX.SubItems.Add( pAttr.m_clPoint.Y.ToString( "F3" ) );
 					itemX.SubItems.Add( pAttr.m_clPoint.Z.ToString( "F3" ) );
 					itemX.SubItems.Add( szKzSymbol );
+					itemX.UseItemStyleForSubItems	= false;
 					// das Symbol besorgen, bzw das Vorgabesymbol eintragen
 					if( !m_clAktFormat.GetActualPointSymbol( m_clApp, szKzSymbol, ref nSymbolId, ref data, ref szSymbol ) )
 						itemX.SubItems[itemX.SubItems.Count-1].ForeColor = Color.Red;
