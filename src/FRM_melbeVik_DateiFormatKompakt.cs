@@ -133,7 +133,7 @@ namespace aldenor.DGM
 				// read-only. A missing file keeps both usable, and LoadKoordinatenFile then
 				// returns without loading.
 				this.BUT_LoadFile.Visible							= !File.Exists(csInputFileName);
-				this.EDT_InputFile.ReadOnly						= !BUT_LoadFile.Visible;
+				this.EDT_InputFile.ReadOnly						= File.Exists(csInputFileName);
 				this.LoadKoordinatenFile(csInputFileName);
 			}
 		}
@@ -566,7 +566,7 @@ namespace aldenor.DGM
 		{
 			// Only standard mode previews immediately. In user mode, changes take effect on
 			// Übernehmen or OK. One toggle raises this twice, once for each radio button.
-			if (this.m_bUseDefaultFmt)
+			if (this.m_bUseDefaultFmt && !this.m_bEventOff)
 			{
 				GetDlgItemsData();
 				Fill_LV_InputResult();
@@ -575,7 +575,7 @@ namespace aldenor.DGM
 
 		private void ChkB_ColumnSeparator_CheckedChanged(object sender, EventArgs e)
 		{
-			if (this.m_bUseDefaultFmt)
+			if (this.m_bUseDefaultFmt && !this.m_bEventOff)
 			{
 				GetDlgItemsData();
 				Fill_LV_InputResult();
