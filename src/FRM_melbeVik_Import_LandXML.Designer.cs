@@ -83,10 +83,15 @@ namespace aldenor.DGM
                         m_clDgm.FileName_Pkt = EDT_DGM.Text.Trim();
                         m_clDgm.SaveDgmToFile();
                     }
+                    //
+                    DialogResult = System.Windows.Forms.DialogResult.OK;
+                    this.Close();
                 }
-                //
-                DialogResult = System.Windows.Forms.DialogResult.OK;
-                this.Close();
+                else
+                {
+                    System.Windows.Forms.MessageBox.Show(this, xmlFilename, Properties.melbeVikRes.FrmHeader_Error, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning);
+                    EDT_Input_XML.Focus();
+                }
             }
         }
         /// <summary>
@@ -145,7 +150,7 @@ namespace aldenor.DGM
                 if(lstOberflaechen.Count > 0)
                     CB_Surfaces.SelectedItem = CB_Surfaces.Items[0];
             }
-
+            dlgOpenFile.Dispose();
         }
         /// <summary>
         /// Anmeldung der DGM-Datei
