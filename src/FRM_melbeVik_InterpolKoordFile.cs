@@ -121,6 +121,11 @@ namespace aldenor.DGM
             FormatOut = FormatOut.Replace( ":F}", ":F" + Dezimal.ToString() + "}" );
 
 
+            if( string.IsNullOrEmpty( m_csInputFile ) || string.IsNullOrEmpty( m_csOutputFile ) )
+            {
+                return;
+            }
+
             // Initialisieren und öffnen des Input-Files
             var clSR = new StreamReader( m_csInputFile );
 
@@ -130,106 +135,116 @@ namespace aldenor.DGM
             }
 
 
-            // Initialisieren und öffnen des Output-Files
-            var clSW = new StreamWriter( m_csOutputFile, false );
-
-            if(clSW == null)
+            StreamWriter clSW = null;
+            try
             {
+                // Initialisieren und öffnen des Output-Files
+                clSW = new StreamWriter( m_csOutputFile, false );
+
+                if(clSW == null)
+                {
+                    clSR.Close();
+                    return;
+                }
+
+                // All buttons, Cancel included, are disabled for the run and never re-enabled, since
+                // the form closes when the loop ends.
+                m_ProgressBar.Visible = true;
+
+                BUT_Input.Enabled   = false;
+                BUT_Output.Enabled  = false;
+                BUT_DGM.Enabled     = false;
+                BUT_Ok.Enabled      = false;
+                BUT_Cancel.Enabled  = false;
+                BUT_Help.Enabled    = false;
+
+                m_ProgressBar.Minimum   = 0;
+                m_ProgressBar.Maximum   = 100;
+                m_ProgressBar.Value     = 0;
+
+                // read, split and convert the Inputfile
+                while( !clSR.EndOfStream )
+                {
+                    var line = clSR.ReadLine();
+
+                    m_CountLines += 1;
+
+                    // Zeile aufsplitten
+                    var words = line.Split( saTrenner, StringSplitOptions.RemoveEmptyEntries );
+
+                    // Zeilen mit zu wenigen Einträgen überspringen
+                    if( words.Length < 3 )
+                    {
+                        continue;
+                    }
+
+                    // Pktname einlesen
+                    csPktName = words[ 0 ].Trim();
+
+                    // X-Wert convertieren
+                    if( !double.TryParse( words[ 1 ], NumberStyles.Number, m_clDgm.Application.m_IO_CultureInfo, out X ) )
+                    {
+                        // falsch belegt oder leer oder keine gültige Zahl
+                        continue;
+                    }
+
+                    // Y-wert convertieren
+                    if( !double.TryParse( words[ 2 ], NumberStyles.Number, m_clDgm.Application.m_IO_CultureInfo, out Y ) )
+                    {
+                        // nicht belegt oder leer oder keine gültige Zahl
+                        continue;
+                    }
+
+                    // Punktkoordinaten runden
+                    clPunkt.Set( System.Math.Round( X, Dezimal ), System.Math.Round( Y, Dezimal ), 0.0 );
+
+                    // Höhe interpolieren
+                    if( !m_clDgm.InterpolPktHoehe( clPunkt, ref row ) )
+                    {
+                        // bei nicht erfolgreicher Interpolation Höhe auf anzugebenden
+                        // Dummy-Wert setzen
+                        clPunkt.Z = undefHoehe;
+
+                        // Zähler für nicht interpolierte Punkte inkrementieren
+                        m_CountNoIntPol += 1;
+                    }
+                    else
+                    {
+                        // Zähler für interpolierte Punkte inkrementieren
+                        m_CountIntPol += 1;
+                    }
+
+                    // Also rounds the undefined height. Math.Round rounds halves to even: 2.125 with 2
+                    // decimals gives 2.12.
+                    clPunkt.Z = System.Math.Round( clPunkt.Z, Dezimal );
+
+                    // einzulesende Daten aufbereiten
+                    var csOutput = string.Format( m_clDgm.Application.m_IO_CultureInfo,
+                                                  FormatOut,
+                                                  csPktName,
+                                                  clPunkt.X,
+                                                  clPunkt.Y,
+                                                  clPunkt.Z );
+
+                    clSW.WriteLine( csOutput );
+
+                    // Percentage of bytes consumed, e.g. Position 5120 of Length 20480 gives 25. The
+                    // reader buffers ahead, so this can lead the lines actually written.
+                    m_ProgressBar.Value = (int)( clSR.BaseStream.Position / (double)clSR.BaseStream.Length * 100.0 );
+                }
+
+            }
+            finally
+            {
+                // Input-File schließen
                 clSR.Close();
-                return;
+
+                // Output-File schließen
+                if( clSW != null )
+                {
+                    clSW.Close();
+                }
             }
-
-            // All buttons, Cancel included, are disabled for the run and never re-enabled, since
-            // the form closes when the loop ends.
-            m_ProgressBar.Visible = true;
-
-            BUT_Input.Enabled   = false;
-            BUT_Output.Enabled  = false;
-            BUT_DGM.Enabled     = false;
-            BUT_Ok.Enabled      = false;
-            BUT_Cancel.Enabled  = false;
-            BUT_Help.Enabled    = false;
-
-            m_ProgressBar.Minimum   = 0;
-            m_ProgressBar.Maximum   = 100;
-            m_ProgressBar.Value     = 0;
-
-            // read, split and convert the Inputfile
-            while( !clSR.EndOfStream )
-            {
-                var line = clSR.ReadLine();
-
-                m_CountLines += 1;
-
-                // Zeile aufsplitten
-                var words = line.Split( saTrenner, StringSplitOptions.RemoveEmptyEntries );
-
-                // Zeilen mit zu wenigen Einträgen überspringen
-                if( words.Length < 3 )
-                {
-                    continue;
-                }
-
-                // Pktname einlesen
-                csPktName = words[ 0 ].Trim();
-
-                // X-Wert convertieren
-                if( !double.TryParse( words[ 1 ], NumberStyles.Number, m_clDgm.Application.m_IO_CultureInfo, out X ) )
-                {
-                    // falsch belegt oder leer oder keine gültige Zahl
-                    continue;
-                }
-
-                // Y-wert convertieren
-                if( !double.TryParse( words[ 2 ], NumberStyles.Number, m_clDgm.Application.m_IO_CultureInfo, out Y ) )
-                {
-                    // nicht belegt oder leer oder keine gültige Zahl
-                    continue;
-                }
-
-                // Punktkoordinaten runden
-                clPunkt.Set( System.Math.Round( X, Dezimal ), System.Math.Round( Y, Dezimal ), 0.0 );
-
-                // Höhe interpolieren
-                if( !m_clDgm.InterpolPktHoehe( clPunkt, ref row ) )
-                {
-                    // bei nicht erfolgreicher Interpolation Höhe auf anzugebenden
-                    // Dummy-Wert setzen
-                    clPunkt.Z = undefHoehe;
-
-                    // Zähler für nicht interpolierte Punkte inkrementieren
-                    m_CountNoIntPol += 1;
-                }
-                else
-                {
-                    // Zähler für interpolierte Punkte inkrementieren
-                    m_CountIntPol += 1;
-                }
-
-                // Also rounds the undefined height. Math.Round rounds halves to even: 2.125 with 2
-                // decimals gives 2.12.
-                clPunkt.Z = System.Math.Round( clPunkt.Z, Dezimal );
-
-                // einzulesende Daten aufbereiten
-                var csOutput = string.Format( m_clDgm.Application.m_IO_CultureInfo,
-                                              FormatOut,
-                                              csPktName,
-                                              clPunkt.X,
-                                              clPunkt.Y,
-                                              clPunkt.Z );
-
-                clSW.WriteLine( csOutput );
-
-                // Percentage of bytes consumed, e.g. Position 5120 of Length 20480 gives 25. The
-                // reader buffers ahead, so this can lead the lines actually written.
-                m_ProgressBar.Value = (int)( clSR.BaseStream.Position / (double)clSR.BaseStream.Length * 100.0 );
-            }
-
-            // Input-File schließen
-            clSR.Close();
-
-            // Output-File schließen
-            clSW.Close();
 
             // Close this form with OK
             DialogResult = DialogResult.OK;
