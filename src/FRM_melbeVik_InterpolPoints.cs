@@ -170,8 +170,8 @@ namespace aldenor.DGM
       {
          // Written into the copy immediately rather than at OK.
          m_clInterpolParam.m_bInsertText = ChkB_InsertText.Checked;
-         NUD_TextHoehe.Enabled = ChkB_InsertText.Checked;
-         NUD_Dezimal.Enabled = ChkB_InsertText.Checked;
+         NUD_TextHoehe.Enabled = ChkB_InsertText.Checked && ChkB_InsertText.Enabled;
+         NUD_Dezimal.Enabled = ChkB_InsertText.Checked && ChkB_InsertText.Enabled;
       }
 
 
