@@ -13,7 +13,7 @@ namespace aldenor.DGM
     {
         private aldenor.Tools.CL_aldenorTypeTable m_clTblBlk;
         /// <summary>
-        /// Edited in place, so changes reach the caller even when OK is refused part way.
+        /// Edited in place, so changes reach the caller once OK is accepted.
         /// </summary>
         private CL_melbeVik_BLOCK_PLOTPARAM m_clPlotParam;
 
@@ -53,28 +53,18 @@ namespace aldenor.DGM
         {
             int iItem = 0;
 
-            m_clTblBlk.MarkNothing();
-
             if (this.LV_Blockmodell.SelectedIndices.Count <= 0)
             {
                 MessageBox.Show(Properties.melbeVikRes.ERR_NoBlockSelected, Properties.melbeVikRes.FrmHeader_Error);
                 return;
             }
 
-            for (int i = 0; i < this.LV_Blockmodell.SelectedIndices.Count; i++)
-            {
-                iItem = this.LV_Blockmodell.SelectedIndices[i];
-                m_clTblBlk[iItem].m_bSelected = true;
-            }
+            // The factor is checked before the selection, the exclusive flag and the trimmed layer
+            // are stored, so nothing is written if the factor is refused.
+            double dFaktorZ;
 
-            // The exclusive flag and the trimmed layer are stored before the factor is checked, so
-            // they stay written even if the factor is refused.
-            m_clPlotParam.m_bExklusiv = this.ChkB_ShowExclusiv.Checked;
-            m_clPlotParam.m_szBlkLayer = this.EDT_Layer.Text.Trim();
-
-            // TryParse writes straight into the field and sets it to 0 on failure, and the dialog
-            // then stays open with the focus on the factor box.
-            if (!Double.TryParse(this.EDT_ScaleFactor.Text, out m_clPlotParam.m_dFaktorZ))
+            // A factor that does not parse keeps the dialog open with the focus on the factor box.
+            if (!Double.TryParse(this.EDT_ScaleFactor.Text, out dFaktorZ))
             {
                 MessageBox.Show(Properties.melbeVikRes.ERR_IllegalValue, Properties.melbeVikRes.FrmHeader_Error);
                 this.EDT_ScaleFactor.Focus();
@@ -83,9 +73,21 @@ namespace aldenor.DGM
             else
             {
                 // A zero or negative factor becomes 1.0, so entering -2 stores 1.0.
-                if (m_clPlotParam.m_dFaktorZ <= 0.0)
-                    m_clPlotParam.m_dFaktorZ = 1.0;
+                if (dFaktorZ <= 0.0)
+                    dFaktorZ = 1.0;
             }
+
+            m_clTblBlk.MarkNothing();
+
+            for (int i = 0; i < this.LV_Blockmodell.SelectedIndices.Count; i++)
+            {
+                iItem = this.LV_Blockmodell.SelectedIndices[i];
+                m_clTblBlk[iItem].m_bSelected = true;
+            }
+
+            m_clPlotParam.m_bExklusiv = this.ChkB_ShowExclusiv.Checked;
+            m_clPlotParam.m_szBlkLayer = this.EDT_Layer.Text.Trim();
+            m_clPlotParam.m_dFaktorZ = dFaktorZ;
 
             this.DialogResult = DialogResult.OK;
             Close();
