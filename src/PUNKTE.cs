@@ -580,7 +580,7 @@ namespace aldenor.DGM
             m_htPktNr.Clear();
             for (int i = 0; i < m_alPunkte.Count; i++)
             {
-                if (m_htPktNr.Contains(this[i].m_csPunktNr)) return false;
+                if (m_htPktNr.Contains(this[i].m_csPunktNr)) { m_htPktNr = null; return false; }
                 
                 m_htPktNr.Add(this[i].m_csPunktNr, i);
             }
@@ -996,8 +996,7 @@ namespace aldenor.DGM
                     
                     if (i == clPoly.Count - 1)
                     {
-                        if (clPoly.Count < 2) return true;                      
-                        break;
+                        return true;
                     }
                     
                     nInd2 = clPoly[i + 1];
