@@ -58,8 +58,8 @@ namespace aldenor.DGM
         ///
         public CL_melbeVik_EnvItem(CL_melbeVik_EnvItem clEnv)
         {
-            // Reading clEnv.Path can replace a missing folder in clEnv itself with the local
-            // application data folder before it is copied.
+            // Reading clEnv.Path gives the local application data folder for a missing folder,
+            // so the copy holds that folder while clEnv keeps its own.
             m_csName = clEnv.Name;
             m_csPath = clEnv.Path;
             m_bAktuell = clEnv.IsActual;
@@ -81,11 +81,10 @@ namespace aldenor.DGM
         {
             get
             {
-                // The getter rewrites the stored folder whenever it does not exist. Later reads,
-                // IndexOf comparisons and serialized files then all see the fallback folder, not
-                // the value that was set.
+                // The getter returns the fallback folder whenever the stored folder does not
+                // exist, but keeps the stored value, so CreatePath still uses the value that was set.
                 if (!PathExist)
-                    m_csPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData);
+                    return System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData);
 
                 return m_csPath;
             }
