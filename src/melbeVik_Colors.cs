@@ -356,12 +356,12 @@ namespace aldenor.DGM
             // kleiner als der kleinste Wert??
             clCurr = this[0];
             if (dValue < clCurr.m_dValue)
-                return Color.FromArgb(clCurr.m_clColor.Argb);
+                return Color.FromArgb(nAlpha, Color.FromArgb(clCurr.m_clColor.Argb));
 
             // größer als der größte Wert??
             clCurr = this[m_alColors.Count - 1];
             if (dValue >= clCurr.m_dValue)
-                return Color.FromArgb(clCurr.m_clColor.Argb);
+                return Color.FromArgb(nAlpha, Color.FromArgb(clCurr.m_clColor.Argb));
 
             for (int i = 0; i < m_alColors.Count - 1; i++)
             {
@@ -373,7 +373,7 @@ namespace aldenor.DGM
                     Double dDiff = (dValue - clCurr.m_dValue) / (clNext.m_dValue - clCurr.m_dValue);
                     // falls der Abstand 0.0 ist, kann im dDiff ein 'NaN' stehen!!
                     if (dDiff == 0.0)
-                        return Color.FromArgb(clCurr.m_clColor.Argb);
+                        return Color.FromArgb(nAlpha, Color.FromArgb(clCurr.m_clColor.Argb));
 
                     Color clColor1 = Color.FromArgb(clCurr.m_clColor.Argb);
                     Color clColor2 = Color.FromArgb(clNext.m_clColor.Argb);
@@ -393,7 +393,7 @@ namespace aldenor.DGM
             if (Double.IsNaN(dValue))
                 return Color.Red;
 
-            Double dercent = (dValue - dMinValue) / (dMaxValue - dMinValue);
+            Double dercent = (dMaxValue > dMinValue) ? (dValue - dMinValue) / (dMaxValue - dMinValue) : 0.0;
 
             Double dRed = clMinColor.R + (clMaxColor.R - clMinColor.R) * dercent;
             Double dGreen = clMinColor.G + (clMaxColor.G - clMinColor.G) * dercent;
@@ -441,6 +441,12 @@ namespace aldenor.DGM
             {
                 Color clColor = ScaleColor(dValue, dMinValue, dMaxValue, clMinColor, clMaxColor);
                 clCSI = new CL_melbeVik_ColorScaleItem(-1, dValue, false, clColor);
+                Add(clCSI);
+            }
+
+            if (clCSI.Value < dMaxValue)
+            {
+                clCSI = new CL_melbeVik_ColorScaleItem(-1, dMaxValue, false, ScaleColor(dMaxValue, dMinValue, dMaxValue, clMinColor, clMaxColor));
                 Add(clCSI);
             }
 
@@ -773,12 +779,12 @@ namespace aldenor.DGM
 
         public Int16 GetColorIndex(Double dValue)
         {
-            return m_clColorScaleToUse.GetColorIndex(dValue);
+            return ColorScaleToUse.GetColorIndex(dValue);
         }
 
         public Color GetColor(Double dValue)
         {
-            return m_clColorScaleToUse.GetColor(dValue);
+            return ColorScaleToUse.GetColor(dValue);
         }
 
         public void Serialize(String csFileName)
@@ -834,7 +840,7 @@ namespace aldenor.DGM
 
                     if (clContainer.Count == 0)
                         clContainer.Add ( CL_melbeVik_ColorScale.CreateDefaultColorScale () );
-                    if (clContainer.Count > 0)
+                    if (clContainer.Count > 0 && clContainer.m_clColorScaleToUse == null)
                         clContainer.m_clColorScaleToUse = clContainer [0];
 
                     return clContainer;
