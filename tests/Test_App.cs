@@ -233,6 +233,13 @@ namespace aldenor.DGM.Tests
             Assert.Equal("Hoehe", clNeu.ColorScaleToUse.Name);
             Assert.Equal(Color.FromArgb(63, 63, 63).ToArgb(), clNeu.GetColor(25.0).ToArgb());
             Assert.True(clNeu[0][3].IsGreaterEqualItem);
+
+            // gleiche Grenzen ergeben eine Farbe; auch mit Alpha; die zuletzt aktive Skala bleibt nach dem Laden aktiv
+            Assert.True(clFarben.CreateOrUpdate("Flach", true, 5.0, 5.0, 0.0, Color.Black, Color.White));
+            Assert.Equal(Color.Black.ToArgb(), clFarben.GetColor(5.0).ToArgb());
+            Assert.Equal(Color.FromArgb(128, Color.White).ToArgb(), clFarben[0].GetColor(150.0, 128).ToArgb());
+            clFarben.Serialize(csDatei);
+            Assert.Equal("Flach", CL_melbeVik_ColorScaleContainer.Deserialize(csDatei).ColorScaleToUse.Name);
         }
 
         [Fact]

@@ -138,6 +138,14 @@ namespace aldenor.DGM.Tests
             Assert.Contains("Fehler 34055: Punkt der Bruchkante nicht gefunden: 99", csLog);
             Assert.Contains("*** TRIANG - Ende", csLog);
 
+            // unbekannter Punkt im Außenrand: Abbruch, auch wenn danach ein gültiges Innenpolygon folgt
+            csKoo = Kopieren("beispiel", ".koo", ".brk", ".rnd");
+            File.WriteAllText(Path.ChangeExtension(csKoo, ".rnd"), "1\n99\n3\n*\n9\n10\n11\n12\n*\n");
+            clDgm = new CL_melbeVik(TestHelfer.NeueApp(Path.GetDirectoryName(csKoo)));
+            clDgm.FileName_Pkt = csKoo;
+            clDgm.ExistRndBrkFiles();
+            Assert.False(clDgm.LoadAndPrepareData());
+
             // zwei Punkte
             string csKoo2 = Path.Combine(Path.GetDirectoryName(csKoo), "zwei.koo");
             File.WriteAllText(csKoo2, "1 0 0 1\n2 10 0 1\n");
@@ -238,6 +246,22 @@ namespace aldenor.DGM.Tests
             Assert.Equal(400.0, Grundflaeche(clDgm), 6);
             Assert.Equal(1600.0, clDgm.Volumen(100.0), 6);
             Assert.Equal(9, clDgm.Rand.Count);       // 8 Randpunkte, geschlossen
+
+            // vorgegeben 2 Zeilen x 3 Spalten: der untere Rand läuft über die Punkte 6, 5, 4 des Rasters
+            clDgm = new CL_melbeVik(TestHelfer.NeueApp(Path.GetDirectoryName(csKoo)));
+            clDgm.FileName_Pkt = csKoo;
+            Assert.True(clDgm.LoadDataRaster());
+            Assert.True(clDgm.DoTriangulationRaster(2, 3));
+            Assert.Equal(new[] { 0, 1, 2, 5, 4, 3, 0 }, Enumerable.Range(0, clDgm.Rand.Count).Select(i => clDgm.Rand[i]));
+
+            // im BKS trianguliert: die UCS-Datei (Zeile für Zeile die 4 x 4 Matrix) wird mit Dezimalpunkt gelesen
+            File.WriteAllLines(Path.ChangeExtension(csKoo, ".ucs"),
+                new[] { "1", "0", "0", "1000.5", "0", "1", "0", "0", "0", "0", "1", "0", "0", "0", "0", "1" });
+            clDgm = new CL_melbeVik(TestHelfer.NeueApp(Path.GetDirectoryName(csKoo)));
+            clDgm.FileName_Pkt = csKoo;
+            clDgm.ImBksTrianguliert = true;
+            Assert.True(clDgm.LoadDataRaster());
+            Assert.Equal(-1000.5, clDgm.Punkte[0].Koordinaten.X, 6);     // Punkt 1 (0,0) im BKS
         }
 
         // Job 5: Raster mit vorgegebenem Fenster, fehlender Eckpunkt -> Lücke im Raster
@@ -245,7 +269,8 @@ namespace aldenor.DGM.Tests
         public void Job05_LoadDataRaster_FehlenderPunkt()
         {
             string csKoo = Kopieren("raster", ".koo");
-            File.WriteAllLines(csKoo, File.ReadAllLines(csKoo).Take(8));     // Punkt 9 (20,20) fehlt
+            // Punkt 9 (20,20) fehlt, Punkt 99 liegt außerhalb des Fensters
+            File.WriteAllLines(csKoo, File.ReadAllLines(csKoo).Take(8).Concat(new[] { "99 30 10 103" }));
             CL_melbeVik clDgm = new CL_melbeVik(TestHelfer.NeueApp(Path.GetDirectoryName(csKoo)));
             clDgm.FileName_Pkt = csKoo;
 
