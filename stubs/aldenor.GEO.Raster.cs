@@ -34,7 +34,7 @@ namespace aldenor.GEO
         }
     }
 
-    /// <summary>Sortiert nach m_dAttribut aufsteigend (Distanz zum Startpunkt, CL_melbeVik.7.cs GeradeSchnittspurErweitern).</summary>
+    /// <summary>Sortiert nach m_dAttribut aufsteigend (Distanz zum Startpunkt, CL_melbeVik_Schnittspur.cs GeradeSchnittspurErweitern).</summary>
     public class CL_aldenorPointAttr_Comparer : IComparer<aldenorPointAttr>
     {
         public int Compare(aldenorPointAttr a, aldenorPointAttr b) { return a.m_dAttribut.CompareTo(b.m_dAttribut); }
@@ -59,7 +59,7 @@ namespace aldenor.GEO
 
     /// <summary>Regelmaessiges Raster zwischen Ecke unten links (UL) und oben rechts (OR), um UL gedreht um Rotation [gon]
     /// (R-Achse hat den Richtungswinkel 100 + Rotation). Count_RX/Count_HY = Anzahl Rasterzellen, Knoten 0..Count
-    /// (CL_melbeVik.11.cs CreateGridNetFile, CL_melbeVik.6.cs RasterMassendifferenz, CL_melbeVik.7.cs Massenbilanz).</summary>
+    /// (CL_melbeVik_LadenSpeichern.cs CreateGridNetFile, CL_melbeVik_Massendifferenz.cs RasterMassendifferenz, CL_melbeVik_Schnittspur.cs Massenbilanz).</summary>
     public class aldenorGridNet
     {
         protected Point3D m_ptUL = new Point3D();
@@ -147,7 +147,7 @@ namespace aldenor.GEO
     }
 
     /// <summary>Raster mit Knotenwerten (dynamisches DGM, .dg4x). Hier ist Count_RX/Count_HY die Anzahl Knoten (Zellen + 1),
-    /// Data/ValueZ[0..Count_RX-1][0..Count_HY-1] (CL_melbeVik.8.cs DynDGM_Init, CL_melbeVik.9.cs DynDGM_CheckRangeOfGrid).</summary>
+    /// Data/ValueZ[0..Count_RX-1][0..Count_HY-1] (CL_melbeVik_DynDGM_Init.cs DynDGM_Init, CL_melbeVik_DynDGM_Sequenz.cs DynDGM_CheckRangeOfGrid).</summary>
     public class aldenorGridNetExtended : aldenorGridNet
     {
         private const string csKENNUNG = "DG4X";
