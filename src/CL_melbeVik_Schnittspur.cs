@@ -315,17 +315,17 @@ namespace aldenor.DGM
           {
             clIntersectionPoint = new Point3D(a3IntersecPkt);
             // X und Y sind nicht null, da die schnittkante nicht senkrecht zur xAxe steht
-            dZbrutto = (double)(m_clPunkte[b].m_dKoord.X - (double)m_clPunkte[a].m_dKoord.X);
-            dXinterp = (double)(clIntersectionPoint.X - (double)m_clPunkte[a].m_dKoord.X);
+            dZbrutto = m_clPunkte[b].m_dKoord.X - m_clPunkte[a].m_dKoord.X;
+            dXinterp = clIntersectionPoint.X - m_clPunkte[a].m_dKoord.X;
 
             if (dZbrutto == 0.0)
             {
-              dZbrutto = (double)(m_clPunkte[b].m_dKoord.Y - (double)m_clPunkte[a].m_dKoord.Y);
-              dXinterp = (double)(clIntersectionPoint.Y - (double)m_clPunkte[a].m_dKoord.Y);
+              dZbrutto = m_clPunkte[b].m_dKoord.Y - m_clPunkte[a].m_dKoord.Y;
+              dXinterp = clIntersectionPoint.Y - m_clPunkte[a].m_dKoord.Y;
             }
 
-            dXabstand = (double)(m_clPunkte[b].m_dKoord.Z - (double)m_clPunkte[a].m_dKoord.Z);
-            clIntersectionPoint.Z = (double)((double)m_clPunkte[a].m_dKoord.Z + ((double)dXinterp * (double)dXabstand / (double)dZbrutto));
+            dXabstand = m_clPunkte[b].m_dKoord.Z - m_clPunkte[a].m_dKoord.Z;
+            clIntersectionPoint.Z = m_clPunkte[a].m_dKoord.Z + (dXinterp * dXabstand / dZbrutto);
 
             return true;
           }
@@ -420,17 +420,17 @@ namespace aldenor.DGM
             else
               ListNewPkt.Add(_Pkt3);
 
-            dZbrutto = (double)(m_clPunkte[b].m_dKoord.X - (double)m_clPunkte[a].m_dKoord.X);
-            dXinterp = (double)(_Pkt3.X - (double)m_clPunkte[a].m_dKoord.X);
+            dZbrutto = m_clPunkte[b].m_dKoord.X - m_clPunkte[a].m_dKoord.X;
+            dXinterp = _Pkt3.X - m_clPunkte[a].m_dKoord.X;
 
             if (dZbrutto == 0.0)
             {
-              dZbrutto = (double)(m_clPunkte[b].m_dKoord.Y - (double)m_clPunkte[a].m_dKoord.Y);
-              dXinterp = (double)(_Pkt3.Y - (double)m_clPunkte[a].m_dKoord.Y);
+              dZbrutto = m_clPunkte[b].m_dKoord.Y - m_clPunkte[a].m_dKoord.Y;
+              dXinterp = _Pkt3.Y - m_clPunkte[a].m_dKoord.Y;
             }
 
-            dXabstand = (double)(m_clPunkte[b].m_dKoord.Z - (double)m_clPunkte[a].m_dKoord.Z);
-            _Pkt3.Z = (double)((double)m_clPunkte[a].m_dKoord.Z + ((double)dXinterp * (double)dXabstand / (double)dZbrutto));
+            dXabstand = m_clPunkte[b].m_dKoord.Z - m_clPunkte[a].m_dKoord.Z;
+            _Pkt3.Z = m_clPunkte[a].m_dKoord.Z + (dXinterp * dXabstand / dZbrutto);
           }
         }
       }
@@ -585,17 +585,17 @@ namespace aldenor.DGM
             _Pkt.m_nFlag = 2;
 
           // X und Y sind nicht null, da die schnittkante nicht senkrecht zur xAxe steht
-          dZbrutto = (double)(_Point3.X - (double)__Point2.X);
-          dXinterp = (double)(_Pkt.m_clPoint.X - (double)__Point2.X);
+          dZbrutto = _Point3.X - __Point2.X;
+          dXinterp = _Pkt.m_clPoint.X - __Point2.X;
 
           if (dZbrutto == 0.0)
           {
-            dZbrutto = (double)(_Point3.Y - (double)__Point2.Y);
-            dXinterp = (double)(_Pkt.m_clPoint.Y - (double)__Point2.Y);
+            dZbrutto = _Point3.Y - __Point2.Y;
+            dXinterp = _Pkt.m_clPoint.Y - __Point2.Y;
           }
 
-          dXabstand = (double)(_Point3.Z - (double)__Point2.Z);
-          _Pkt.m_clPoint.Z = (double)((double)__Point2.Z + ((double)dXinterp * (double)dXabstand / (double)dZbrutto));
+          dXabstand = _Point3.Z - __Point2.Z;
+          _Pkt.m_clPoint.Z = __Point2.Z + (dXinterp * dXabstand / dZbrutto);
 
           ListTemp.Add(_Pkt);
         }
