@@ -253,7 +253,7 @@ namespace aldenor.DGM
     public bool KantenSchnitt(Point3D clPkt1, Point3D clPkt2, out Point3D clIntersectionPoint, bool bNurBrks)
     {
       int a, e, b, nRC = 0;
-      double dMinX, dMaxX, dMinY, dMaxY, dTempMinX, dTempMinY, dTempMaxX, dTempMaxY, dXabstand, dXinterp, dZbrutto;
+      double dMinX, dMaxX, dMinY, dMaxY, dTempMinX, dTempMinY, dTempMaxX, dTempMaxY, dHoehenDiff, dXinterp, dLageDiff;
       LINE_2D a2SchnittLinie = new LINE_2D();
       LINE_2D a2TempGeraden = new LINE_2D();
       Point3D a3IntersecPkt = new Point3D();
@@ -315,17 +315,17 @@ namespace aldenor.DGM
           {
             clIntersectionPoint = new Point3D(a3IntersecPkt);
             // X und Y sind nicht null, da die schnittkante nicht senkrecht zur xAxe steht
-            dZbrutto = m_clPunkte[b].m_dKoord.X - m_clPunkte[a].m_dKoord.X;
+            dLageDiff = m_clPunkte[b].m_dKoord.X - m_clPunkte[a].m_dKoord.X;
             dXinterp = clIntersectionPoint.X - m_clPunkte[a].m_dKoord.X;
 
-            if (dZbrutto == 0.0)
+            if (dLageDiff == 0.0)
             {
-              dZbrutto = m_clPunkte[b].m_dKoord.Y - m_clPunkte[a].m_dKoord.Y;
+              dLageDiff = m_clPunkte[b].m_dKoord.Y - m_clPunkte[a].m_dKoord.Y;
               dXinterp = clIntersectionPoint.Y - m_clPunkte[a].m_dKoord.Y;
             }
 
-            dXabstand = m_clPunkte[b].m_dKoord.Z - m_clPunkte[a].m_dKoord.Z;
-            clIntersectionPoint.Z = m_clPunkte[a].m_dKoord.Z + (dXinterp * dXabstand / dZbrutto);
+            dHoehenDiff = m_clPunkte[b].m_dKoord.Z - m_clPunkte[a].m_dKoord.Z;
+            clIntersectionPoint.Z = m_clPunkte[a].m_dKoord.Z + (dXinterp * dHoehenDiff / dLageDiff);
 
             return true;
           }
@@ -339,7 +339,7 @@ namespace aldenor.DGM
     {
       int a, e, b, nRC = 0;
       int i, nInsert;
-      double dMinX, dMaxX, dMinY, dMaxY, dTempMinX, dTempMinY, dTempMaxX, dTempMaxY, dXabstand, dXinterp, dZbrutto, dDist1, dDist2;
+      double dMinX, dMaxX, dMinY, dMaxY, dTempMinX, dTempMinY, dTempMaxX, dTempMaxY, dHoehenDiff, dXinterp, dLageDiff, dDist1, dDist2;
       LINE_2D a2SchnittLinie = new LINE_2D();
       LINE_2D a2TempGeraden = new LINE_2D();
       Point3D a3IntersecPkt = new Point3D();
@@ -420,17 +420,17 @@ namespace aldenor.DGM
             else
               ListNewPkt.Add(_Pkt3);
 
-            dZbrutto = m_clPunkte[b].m_dKoord.X - m_clPunkte[a].m_dKoord.X;
+            dLageDiff = m_clPunkte[b].m_dKoord.X - m_clPunkte[a].m_dKoord.X;
             dXinterp = _Pkt3.X - m_clPunkte[a].m_dKoord.X;
 
-            if (dZbrutto == 0.0)
+            if (dLageDiff == 0.0)
             {
-              dZbrutto = m_clPunkte[b].m_dKoord.Y - m_clPunkte[a].m_dKoord.Y;
+              dLageDiff = m_clPunkte[b].m_dKoord.Y - m_clPunkte[a].m_dKoord.Y;
               dXinterp = _Pkt3.Y - m_clPunkte[a].m_dKoord.Y;
             }
 
-            dXabstand = m_clPunkte[b].m_dKoord.Z - m_clPunkte[a].m_dKoord.Z;
-            _Pkt3.Z = m_clPunkte[a].m_dKoord.Z + (dXinterp * dXabstand / dZbrutto);
+            dHoehenDiff = m_clPunkte[b].m_dKoord.Z - m_clPunkte[a].m_dKoord.Z;
+            _Pkt3.Z = m_clPunkte[a].m_dKoord.Z + (dXinterp * dHoehenDiff / dLageDiff);
           }
         }
       }
@@ -517,7 +517,7 @@ namespace aldenor.DGM
       int i;
       int a, b, e;
       Point3D _Point, _Point2, _Point3, _BoundMin, _BoundMax, __Point2;
-      double dMinX, dMaxX, dMinY, dMaxY, dTempMinX, dTempMinY, dTempMaxX, dTempMaxY, dXabstand, dXinterp, dZbrutto;
+      double dMinX, dMaxX, dMinY, dMaxY, dTempMinX, dTempMinY, dTempMaxX, dTempMaxY, dHoehenDiff, dXinterp, dLageDiff;
       LINE_2D a2SchnittLinie = new LINE_2D();
       LINE_2D a2TempGeraden = new LINE_2D();
       Point3D a3IntersecPkt = new Point3D();
@@ -585,17 +585,17 @@ namespace aldenor.DGM
             _Pkt.m_nFlag = 2;
 
           // X und Y sind nicht null, da die schnittkante nicht senkrecht zur xAxe steht
-          dZbrutto = _Point3.X - __Point2.X;
+          dLageDiff = _Point3.X - __Point2.X;
           dXinterp = _Pkt.m_clPoint.X - __Point2.X;
 
-          if (dZbrutto == 0.0)
+          if (dLageDiff == 0.0)
           {
-            dZbrutto = _Point3.Y - __Point2.Y;
+            dLageDiff = _Point3.Y - __Point2.Y;
             dXinterp = _Pkt.m_clPoint.Y - __Point2.Y;
           }
 
-          dXabstand = _Point3.Z - __Point2.Z;
-          _Pkt.m_clPoint.Z = __Point2.Z + (dXinterp * dXabstand / dZbrutto);
+          dHoehenDiff = _Point3.Z - __Point2.Z;
+          _Pkt.m_clPoint.Z = __Point2.Z + (dXinterp * dHoehenDiff / dLageDiff);
 
           ListTemp.Add(_Pkt);
         }
