@@ -494,7 +494,6 @@ namespace aldenor.DGM
                 // Koordinaten der Punkte in eine Gittermatrix einfügen
                 if (!IstRasterFile(clReader, out lAnzS, out lAnzZ))
                 {
-                    clReader.Close();
                     return false;
                 }
                 // Datei zurück an den Anfang setzen

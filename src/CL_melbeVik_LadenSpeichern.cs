@@ -369,8 +369,6 @@ namespace aldenor.DGM
          {
             clReader.Close();
          }
-         if (nVersion > 1)
-            clReader.Close();
 
          if (bRet)
             m_clRand.GegenUhrzeigersinn(m_clPunkte);

@@ -755,7 +755,6 @@ namespace aldenor.DGM
                         {
                             if (!m_clPunkte.CheckIdentPkt(m_clApp.m_dPktFangRadius))
                             {
-                                clReader.Close();
                                 return (false);
                             }
                             m_bKOO_modified = m_clPunkte.m_lAnzPktIdent > 0;
@@ -774,13 +773,11 @@ namespace aldenor.DGM
                         if (lPkt1 < 0)  // nein
                         {
                             ErrorMessage(34055, melbeVikRes.IDS_DGMLIB_34055, DGM_ErrorLevel.DGM_FATAL_ERROR, csToken[1]);
-                            clReader.Close();
                             return (false);
                         }
                         if (lPkt2 < 0)  // nein
                         {
                             ErrorMessage(34055, melbeVikRes.IDS_DGMLIB_34055, DGM_ErrorLevel.DGM_FATAL_ERROR, csToken[2]);
-                            clReader.Close();
                             return (false);
                         }
                         clLine.Add(lPkt1);

@@ -143,7 +143,6 @@ namespace aldenor.DGM
 
                 if(clSW == null)
                 {
-                    clSR.Close();
                     return;
                 }
 
