@@ -223,7 +223,9 @@ namespace aldenor.DGM
         csWrite = string.Format(cul, "{0:F6} {1:F6} {2:F6} {3}", clPt.X, clPt.Y, clPt.Z, m_clPunkte[i].Beruecksichtigen ? 0 : 1);
         clFile.WriteLine(csWrite);
       }
-      csWrite = string.Format("TRI {0}", m_clDreieck.Count);
+      int lDrAnz = 0;
+      for (int i = 0; i < m_clDreieck.Count; i++) if (m_clDreieck[i].m_lIndPkt1 >= 0) lDrAnz++;
+      csWrite = string.Format("TRI {0}", lDrAnz);
       clFile.WriteLine(csWrite);
       for (int i = 0; i < m_clDreieck.Count; i++)
       {
@@ -382,7 +384,8 @@ namespace aldenor.DGM
       clFile.WriteLine("# " + BaseName);
       int lLines = 0;
       for (int i = 0; i < m_clBrks.Count; i++) lLines += m_clBrks[i].Count - 1;
-      clFile.WriteLine(string.Format(cul, "{0} {1} 0 0 0", m_clPunkte.Count, lLines + m_clDreieck.Count));
+      for (int i = 0; i < m_clDreieck.Count; i++) if (m_clDreieck[i].m_lIndPkt1 >= 0) lLines++;
+      clFile.WriteLine(string.Format(cul, "{0} {1} 0 0 0", m_clPunkte.Count, lLines));
       for (int i = 0; i < m_clPunkte.Count; i++)
       {
         clPt = KoordWcs(i);

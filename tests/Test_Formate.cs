@@ -231,6 +231,14 @@ namespace aldenor.DGM.Tests
                 Assert.Equal(clDgm.Dreiecke[i].m_lIndPkt3, clNeu.Dreiecke[i].m_lIndPkt3);
             }
             Assert.Equal(15.0, clNeu.KoordWcs(Index(clDgm, "AL5")).Z, 6);
+
+            // ein gelöschtes Dreieck (Index -1) zählt im Kopf nicht mit, die Datei bleibt lesbar
+            clDgm.Dreiecke[3].m_lIndPkt1 = -1;
+            Assert.Equal(DGM_Result.OK, clDgm.ExportToTINfile(csTin));
+            Assert.Contains("TRI 3", File.ReadAllLines(csTin));
+            clNeu = LeeresDgm(csDir);
+            Assert.Equal(DGM_Result.OK, clNeu.eLoad_TIN_File(csTin));
+            Assert.Equal(3, clNeu.Dreiecke.Count);
         }
 
         [Fact]
@@ -270,6 +278,11 @@ namespace aldenor.DGM.Tests
             Assert.Equal(1, clNeu.Bruchkanten.Count);
             Assert.Equal((Index(clDgm, "AL1") + 1) + " " + (Index(clDgm, "AL5") + 1) + " " + (Index(clDgm, "AL3") + 1),
                          BrkNamen(clNeu, 0));
+
+            // ein gelöschtes Dreieck (Index -1) zählt im Kopf nicht mit
+            clDgm.Dreiecke[3].m_lIndPkt1 = -1;
+            Assert.Equal(DGM_Result.OK, clDgm.ExportToUCDfile(csUcd));
+            Assert.Contains("5 5 0 0 0", File.ReadAllLines(csUcd));
         }
 
         [Fact]
