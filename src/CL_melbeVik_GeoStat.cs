@@ -37,6 +37,8 @@ namespace aldenor.DGM
         internal CL_melbeVik_GeoStatTrend m_clTrend = null;
         internal CL_melbeVik_GeoStatPARAMETER m_clParam = null;
         internal CL_melbeVik_GeoStatGDT m_clGs = null;
+        ///<summary>polynom of the back transform, fitted by GEO_trafo(.., 0)</summary>
+        internal double[] m_dTrafoPoly2 = new double[nGEOSTAT_HERMIT_MAX];
 
         //constants for source code
         internal const int nGEO_DAT_ID = 1996;
@@ -524,7 +526,7 @@ namespace aldenor.DGM
         {
             int i, ll;
 
-            if (clPunkte.Count == 0) return false;
+            if (m_clGesPunkte.Count == 0) return false;
             clPunkte.Clear();
 
             for (i = 0; i < m_clGesPunkte.Count; i++)
@@ -536,7 +538,7 @@ namespace aldenor.DGM
         {
             int i, ll;
 
-            if (clPunkte.Count == 0) return false;
+            if (m_clGesPunkte.Count == 0) return false;
             clPunkte.Clear();
 
             for (i = 0; i < m_clGesPunkte.Count; i++)
@@ -1656,8 +1658,7 @@ namespace aldenor.DGM
                 else
                 {
                     //linear Gleichungssystem aufstellen und berechnen
-                    CalcMatrix(nMode, h_wert, r_wert, z_wert, i, Punkt_anz, Punkt_nr);
-                    bErgebnisPktOk[i] = true;
+                    bErgebnisPktOk[i] = CalcMatrix(nMode, h_wert, r_wert, z_wert, i, Punkt_anz, Punkt_nr);
                 }
                 #endregion
             }   //berechne alle Punkte
@@ -2184,7 +2185,7 @@ namespace aldenor.DGM
         internal void GEO_trafo(int Anzahl, double[] Vektor, int Dir)
         {
             double[] poly1 = new double[nGEOSTAT_HERMIT_MAX];
-            double[] poly2 = new double[nGEOSTAT_HERMIT_MAX];
+            double[] poly2 = m_dTrafoPoly2;
 
             //START Bearbeitung von gegebenen Werten
             if (Dir == 0)

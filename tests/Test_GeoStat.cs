@@ -87,6 +87,27 @@ namespace aldenor.DGM.Tests
             }
             // G5 = Punkt 6: Z des bekannten Punktes
             Assert.Equal(Flaeche(1100.0, 0), clGeo.GesPunkte[4].Koordinaten.Z, 9);
+
+            // Übergabe der berechneten Punkte in eine neue, leere Punktliste
+            CL_melbeVik_Punkte clErg = new CL_melbeVik_Punkte();
+            Assert.True(clGeo.ExportGesPkt(clErg));
+            Assert.Equal(5, clErg.Count);
+            Assert.Equal(clGeo.GesPunkte[4].Koordinaten.Z, clErg[4].Koordinaten.Z, 9);
+        }
+
+        // ab 20 zu berechnenden Punkten werden die Höhen der Simulation (Verfahren 1) transformiert und wieder
+        // zurücktransformiert: die Ergebnisse liegen im Bereich der bekannten Höhen (71..80)
+        [Fact]
+        public void Simulation_MitTransformation()
+        {
+            CL_melbeVik_GeoStat clGeo = NeuerJob(TestHelfer.NeuerOrdner(), Flaeche);
+            for (int i = 0; i < 20; i++)
+                Assert.True(clGeo.AddGesPunkt(new aldenor.GEO.Point3D(1020.0 + 13.0 * i, 2020.0 + 7.0 * i, 0.0), "S" + (i + 1)));
+            Gauss(clGeo, 1);
+
+            Assert.True(clGeo.BvMuS_Calculate(false));
+            for (int i = 0; i < clGeo.GesPunkte.Count; i++)
+                Assert.InRange(clGeo.GesPunkte[i].Koordinaten.Z, 65.0, 86.0);
         }
 
         // Trend 1. Ordnung der Flaeche: z = 40 + 0.03 x (Ausgleich von 0.0001 (x-1100)^2 ueber x = 1000..1300)
