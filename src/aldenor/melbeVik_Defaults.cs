@@ -185,7 +185,7 @@ namespace aldenor
             // ---------------------------------------------
             // [Version 14.11.12.2]
             // Fangabstand für Dgm-Nachbarschaftsbeziehungen
-            if (CL_aldenorIO.LocateIniFile (sr, csIni, csIniXinx))
+            if (CL_aldenorIO.LocateIniFile (sr, csIni, csIniFangAbstand))
             {
                 CL_aldenorIO.NextLineIniFile (sr, ref csZeile);
                 if (double.TryParse (csZeile, out dWert))
@@ -194,7 +194,7 @@ namespace aldenor
             // ---------------------------------------------
             // [Version 14.11.12.2]
             // Differenzwinkel für ISO-Flächen
-            if (CL_aldenorIO.LocateIniFile (sr, csIni, csIniFangAbstand))
+            if (CL_aldenorIO.LocateIniFile (sr, csIni, csIddIso))
             {
                 CL_aldenorIO.NextLineIniFile (sr, ref csZeile);
                 if (double.TryParse (csZeile, out dWert))
@@ -212,7 +212,7 @@ namespace aldenor
             // ---------------------------------------------
             // [Version 14.11.12.2]
             // Iso-Flächenstextausrichtung normal !
-            if (CL_aldenorIO.LocateIniFile (sr, csIni, csIsoVersatz))
+            if (CL_aldenorIO.LocateIniFile (sr, csIni, csIsoBeschrStandard))
             {
                 CL_aldenorIO.NextLineIniFile (sr, ref csZeile);
                 if (int.TryParse (csZeile, out nWert))
