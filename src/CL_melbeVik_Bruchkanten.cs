@@ -645,7 +645,7 @@ namespace aldenor.DGM
 							Swap3n = Pkt_2;
 						}
 					}
-					else if(kante3 == E_melbeVik_Poly.KEINE_KANTE)
+					else if(kante3 != E_melbeVik_Poly.KEINE_KANTE)
 					{
 						Swap1 = Pkt_1;
 						Swap2 = Pkt_2;
@@ -1075,7 +1075,7 @@ loop_end:
             {
                 //ersten Punkt suchen, der im Randpolygon noch nicht vorkommt, ind_cnt ist sein Vorgaenger
                 ind_cnt = -1;
-                for (int iTotal = 0; iTotal < nAnzPktPoly; iTotal++)
+                for (int iTotal = 0; iTotal < m_clRand.Count; iTotal++)
                 {
                     Index = m_clRand[iTotal];
                     if (!vPktPoly[iTotal].IDENT_2D(m_clPunkte[Index].Koordinaten))

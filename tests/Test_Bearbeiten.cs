@@ -288,6 +288,28 @@ namespace aldenor.DGM.Tests
             Assert.False(Kante(clDgm, "1", "3"));
             Assert.True(Kante(clDgm, "2", "4"));
             Assert.Equal(7500.0, Flaeche(clDgm), 6);
+
+            // das flache Dreieck so gedreht, dass 1-3 seine Kante vom dritten zum ersten Punkt ist:
+            // Bruchkante 1-4 (keine Kante des Dreiecks) -> 1-3 wird getauscht; Bruchkante 1-3 -> sie bleibt
+            foreach (bool bBrk13 in new[] { false, true })
+            {
+                clDgm = NeuesDgm("fallinie.koo");
+                Assert.True(clDgm.ConvertToBrk(bBrk13 ? Linie(false, 0, 100, 100, 100) : Linie(false, 0, 100, 50, 150), out clBrk, false));
+                int n2 = Idx(clDgm, "2");
+                for (int i = 0; i < clDgm.Dreiecke.Count; i++)
+                {
+                    CL_melbeVik_TRIANG clTri = clDgm.Dreiecke[i];
+                    while (clTri.m_lIndPkt2 != n2 && (clTri.m_lIndPkt1 == n2 || clTri.m_lIndPkt3 == n2))
+                    {
+                        int n = clTri.m_lIndPkt1;
+                        clTri.m_lIndPkt1 = clTri.m_lIndPkt2;
+                        clTri.m_lIndPkt2 = clTri.m_lIndPkt3;
+                        clTri.m_lIndPkt3 = n;
+                    }
+                }
+                Assert.Equal(!bBrk13, clDgm.SwapFallLinien());
+                Assert.Equal(bBrk13, Kante(clDgm, "1", "3"));
+            }
         }
 
         // Job 26 KomprimiereDGM: nach Löschen beider Dreiecke an Punkt 2 fällt Punkt 2 heraus
