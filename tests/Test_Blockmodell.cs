@@ -91,6 +91,8 @@ namespace aldenor.DGM.Tests
             Assert.Equal(Color.White, clBlk.VOL_ATT_Values[2, 0, 0].Color);
             Assert.Equal(new[] { 1000.0, 1000, 1010, 1020, 1020, 1010, 1000 }, clRand.Select(p => p.X));
             Assert.Equal(new[] { 2000.0, 2010, 2010, 2010, 2000, 2000, 2000 }, clRand.Select(p => p.Y));
+            // in Lage 2 ist kein Wert definiert, alles ist weiß: es gibt keinen Rand
+            Assert.Equal(0, clBlk.GetNextRandKantenRaster(2, new List<Point3D>(), out clFarbe));
 
             // Strukturtabelle und Auswahl des Unterblocks im Dialog
             CL_aldenorTypeTable clTbl = new CL_aldenorTypeTable();

@@ -922,7 +922,7 @@ namespace aldenor
                 // Rastertriangs
                 for (ir = iRasYmin; ir < iRasYmax; ir++)
                     for (iz = iRasXmin; iz < iRasXmax; iz++)
-                        for (ivert = eDgmBLOCK_Compare.LGNDdrZuLGNDhor; ivert < eDgmBLOCK_Compare.HGNDdrZuHGNDhor; ivert++)
+                        for (ivert = eDgmBLOCK_Compare.LGNDdrZuLGNDhor; ivert <= eDgmBLOCK_Compare.HGNDdrZuHGNDhor; ivert++)
                         {
                             switch (ivert)
                             {
@@ -1135,7 +1135,7 @@ namespace aldenor
 
                 clIsoRaster.Clear();
                 clIsoRaster.CountXR = m_nAnzBlk[0];    // Anzahl Zeilenelement
-                clIsoRaster.CountXR = m_nAnzBlk[1];   // Anzahl von Raster des Tabellenblattes
+                clIsoRaster.CountYH = m_nAnzBlk[1];   // Anzahl von Raster des Tabellenblattes
 
                 for (int i = 0; i < m_nAnzBlk[1]; i++)
                     for (int j = 0; j < m_nAnzBlk[0]; j++)
@@ -1185,7 +1185,7 @@ namespace aldenor
 
                 for (ih = 0; ih < m_nAnzBlk[1]; ih++ )
                     for (ir = 0; ir < m_nAnzBlk[0]; ir++)
-                        if (m_vclWerte[ir, ih, nIndZni].clFarbe != System.Drawing.Color.Empty)
+                        if (m_vclWerte[ir, ih, nIndZni].clFarbe != System.Drawing.Color.White)
                         {
                             iHeRandLo = ih;
                             iRiRandLo = ir;
