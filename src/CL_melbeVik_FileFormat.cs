@@ -491,7 +491,7 @@ namespace aldenor.DGM
                 {
                     if ((this.m_nSpKzPoly > 0) && (this.m_nSpKzPoly <= vsPoint.Length))
                         csKzPoly = vsPoint[this.m_nSpKzPoly - 1];
-                    if (!this.m_bKzInclKoordinaten)
+                    if (!this.m_bKzInclKoordinaten && (csKzPoly == this.m_szKzNewLine))
                         return true;
                 }
 
@@ -547,12 +547,12 @@ namespace aldenor.DGM
             {
                 if (this.m_bMitKzPolyline)
                 {
-                    if ((this.m_nSpKzPoly <= 0) || (this.m_nSpKzPoly > csLine.Length))
+                    if (this.m_nSpKzPoly <= 0)
                         return false;
 
-                    Feld = csLine.Substring(m_nSpKzPoly - 1, m_nLenKzPoly).Trim();
-                    csKzPoly = Feld;
-                    if (!this.m_bKzInclKoordinaten)
+                    if (this.m_nSpKzPoly <= csLine.Length)
+                        csKzPoly = csLine.Substring(m_nSpKzPoly - 1, m_nLenKzPoly).Trim();
+                    if (!this.m_bKzInclKoordinaten && (csKzPoly == this.m_szKzNewLine))
                         return true;
                 }
 

@@ -153,6 +153,25 @@ namespace aldenor.DGM.Tests
                 ColumnPointNo = 1, LengthPointNo = 6, ColumnX_Value = 7, LengthX_Value = 10,
                 ColumnY_Value = 17, LengthY_Value = 10, ColumnZ_Value = 27, LengthZ_Value = 8 };
             Assert.False(clFest.ScanLine("P0001    1000.500   2000", out _, out _, out _));   // zu kurze Zeile
+
+            // Polylinienende-Kennzeichen ohne Koordinaten: nur die Kennzeichenzeile kommt ohne Koordinaten zurück,
+            // eine Punktzeile (auch eine, die vor der Kennzeichenspalte endet) wird gelesen
+            var clKz = new CL_melbeVik_FileFormat { Delimiter = ";", UseKzPolyEnd = true, ColumnKzPolyEnd = 5, PatternPolyEnd = "ENDE" };
+            Assert.True(clKz.ScanLine("P4;1000.5;2000.25;100.125", out clPkt, out _, out string csPoly));
+            Assert.Equal(1000.5, clPkt.m_clPoint.X);
+            Assert.True(clKz.ScanLine("P5;1000.5;2000.25;100.125;ENDE", out clPkt, out _, out csPoly));
+            Assert.Equal("ENDE", csPoly);
+            Assert.Equal(0.0, clPkt.m_clPoint.X);
+            clFest.UseKzPolyEnd = true;
+            clFest.ColumnKzPolyEnd = 40;
+            clFest.LengthKzPolyEnd = 4;
+            clFest.PatternPolyEnd = "ENDE";
+            string csFest = "P0001 " + "  1000.500" + "  2000.250" + " 100.125";
+            Assert.True(clFest.ScanLine(csFest, out clPkt, out _, out _));
+            Assert.Equal(2000.25, clPkt.m_clPoint.Y);
+            Assert.True(clFest.ScanLine(csFest + "     ENDE", out clPkt, out _, out csPoly));
+            Assert.Equal("ENDE", csPoly);
+            Assert.Equal(0.0, clPkt.m_clPoint.Y);
         }
 
         [Fact]
