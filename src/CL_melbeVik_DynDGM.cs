@@ -584,6 +584,7 @@ namespace aldenor.DGM
                     }
                     catch
                     {
+                        hr = DGM_Result.ERR_WritingFile;
                     }
 
                     m_vclDynDGM_Pkt_Li.RemoveRange(0, m_nDynDGM_End + 1);

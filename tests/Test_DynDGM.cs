@@ -65,6 +65,12 @@ namespace aldenor.DGM.Tests
             Assert.True(clGeladen.LoadKomplett(clDgm.FileName_Dg1, true));
             Assert.True(clGeladen.IsDynDGM);
             Assert.Equal(8.0, Hoehe(clGeladen, 50, 50), 6);
+
+            // kann die DG1 nicht geschrieben werden (Ordner fehlt), meldet die letzte Station das statt OK
+            CL_melbeVik clOhneOrdner = NeuesDgm("gelaende.koo");
+            clOhneOrdner.FileName_Pkt = Path.Combine(Path.GetDirectoryName(clOhneOrdner.FileName_Pkt), "fehlt", "gelaende.koo");
+            Assert.Equal(DGM_Result.OK, clOhneOrdner.DynDGM_Init(false, false, false, eDynDGM_Algorithmus.Using_DGM));
+            Assert.Equal(DGM_Result.ERR_WritingFile, Strasse(clOhneOrdner, m_vZ)[3]);
         }
 
         // Using_Grid2D: Raster 5 m aus dem DGM, Einschnitt in den Rasterhöhen, .dg4x geschrieben; ein neues Objekt lädt die .dg4x
