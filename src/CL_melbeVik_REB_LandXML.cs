@@ -464,6 +464,8 @@ namespace aldenor.DGM
                     iG++;
                 }
                 clWriter.WriteLine(csLige);
+                if (iG < clBrkRnd.Count)
+                    iG--;    // der Folgesatz beginnt wieder mit dem letzten Punkt dieses Satzes
             }
         }
 
