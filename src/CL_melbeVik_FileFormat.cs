@@ -551,37 +551,37 @@ namespace aldenor.DGM
                         return false;
 
                     if (this.m_nSpKzPoly <= csLine.Length)
-                        csKzPoly = csLine.Substring(m_nSpKzPoly - 1, m_nLenKzPoly).Trim();
+                        csKzPoly = csLine.Substring(m_nSpKzPoly - 1, Math.Min(m_nLenKzPoly, csLine.Length - m_nSpKzPoly + 1)).Trim();
                     if (!this.m_bKzInclKoordinaten && (csKzPoly == this.m_szKzNewLine))
                         return true;
                 }
 
                 if ((this.m_nSpPktNr > 0) && (this.m_nSpPktNr <= csLine.Length))
-                    clPoint.m_csPunktnr = csLine.Substring(m_nSpPktNr - 1, m_nLenPktNr).Trim();
+                    clPoint.m_csPunktnr = csLine.Substring(m_nSpPktNr - 1, Math.Min(m_nLenPktNr, csLine.Length - m_nSpPktNr + 1)).Trim();
 
                 if ((this.m_nSpX > 0) && (this.m_nSpX <= csLine.Length))
                 {
-                    Feld = csLine.Substring(m_nSpX - 1, m_nLenX).Trim();
+                    Feld = csLine.Substring(m_nSpX - 1, Math.Min(m_nLenX, csLine.Length - m_nSpX + 1)).Trim();
                     if (double.TryParse(Feld, NumberStyles.Number, clCultur, out dWert))
                         clPoint.m_clPoint.X = dWert;
                 }
 
                 if ((this.m_nSpY > 0) && (this.m_nSpY <= csLine.Length))
                 {
-                    Feld = csLine.Substring(m_nSpY - 1, m_nLenY).Trim();
+                    Feld = csLine.Substring(m_nSpY - 1, Math.Min(m_nLenY, csLine.Length - m_nSpY + 1)).Trim();
                     if (double.TryParse(Feld, NumberStyles.Number, clCultur, out dWert))
                         clPoint.m_clPoint.Y = dWert;
                 }
 
                 if ((this.m_nSpZ > 0) && (this.m_nSpZ <= csLine.Length))
                 {
-                    Feld = csLine.Substring(m_nSpZ - 1, m_nLenZ).Trim();
+                    Feld = csLine.Substring(m_nSpZ - 1, Math.Min(m_nLenZ, csLine.Length - m_nSpZ + 1)).Trim();
                     if (double.TryParse(Feld, NumberStyles.Number, clCultur, out dWert))
                         clPoint.m_clPoint.Z = dWert;
                 }
 
                 if ((this.m_nSpKzSymbol > 0) && (this.m_nSpKzSymbol <= csLine.Length))
-                    csKzSymbol = csLine.Substring(m_nSpKzSymbol - 1, m_nLenKzSymbol).Trim();
+                    csKzSymbol = csLine.Substring(m_nSpKzSymbol - 1, Math.Min(m_nLenKzSymbol, csLine.Length - m_nSpKzSymbol + 1)).Trim();
 
                 bResult = true;
             }

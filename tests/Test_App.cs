@@ -152,7 +152,9 @@ namespace aldenor.DGM.Tests
             var clFest = new CL_melbeVik_FileFormat { FileType = eDGM_KooFileType.ASCII_ColumnLength,
                 ColumnPointNo = 1, LengthPointNo = 6, ColumnX_Value = 7, LengthX_Value = 10,
                 ColumnY_Value = 17, LengthY_Value = 10, ColumnZ_Value = 27, LengthZ_Value = 8 };
-            Assert.False(clFest.ScanLine("P0001    1000.500   2000", out _, out _, out _));   // zu kurze Zeile
+            // letztes Feld kürzer als seine Länge (Leerzeichen am Ende abgeschnitten): der Punkt wird gelesen
+            Assert.True(clFest.ScanLine("P0001 " + "  1000.500" + "  2000.250" + " 100.1", out clPkt, out _, out _));
+            Assert.Equal(100.1, clPkt.m_clPoint.Z);
 
             // Polylinienende-Kennzeichen ohne Koordinaten: nur die Kennzeichenzeile kommt ohne Koordinaten zurück,
             // eine Punktzeile (auch eine, die vor der Kennzeichenspalte endet) wird gelesen
