@@ -93,6 +93,13 @@ namespace aldenor.DGM.Tests
             Assert.Equal(new[] { 2000.0, 2010, 2010, 2010, 2000, 2000, 2000 }, clRand.Select(p => p.Y));
             // in Lage 2 ist kein Wert definiert, alles ist weiß: es gibt keinen Rand
             Assert.Equal(0, clBlk.GetNextRandKantenRaster(2, new List<Point3D>(), out clFarbe));
+            // in Lage 3 berühren sich zwei rote Blöcke nur über Eck: der Rand umfährt den ersten
+            clBlk.VOL_ATT_Values[1, 0, 3].Color = Color.Red;
+            clBlk.VOL_ATT_Values[0, 1, 3].Color = Color.Red;
+            clRand.Clear();
+            Assert.Equal(5, clBlk.GetNextRandKantenRaster(3, clRand, out clFarbe));
+            Assert.Equal(new[] { 1010.0, 1010, 1020, 1020, 1010 }, clRand.Select(p => p.X));
+            Assert.Equal(new[] { 2000.0, 2010, 2010, 2000, 2000 }, clRand.Select(p => p.Y));
 
             // Strukturtabelle und Auswahl des Unterblocks im Dialog
             CL_aldenorTypeTable clTbl = new CL_aldenorTypeTable();

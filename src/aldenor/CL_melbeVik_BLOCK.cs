@@ -1224,6 +1224,10 @@ namespace aldenor
                eDgmBLOCK_RiSearch eRiSearch2;
                int i;
                int nStart = 0;
+               // wie nach einem Schritt nach Norden: ist das nördliche Element andersfarbig, ist ein gleichfarbiges
+               // nordwestliches nur über Eck verbunden und der nächste Nachbar östlich zu prüfen
+               if (iHeRandLu < m_nAnzBlk[1] && m_vclWerte[iRiRandLu, iHeRandLu, nIndZni].clFarbe != clAktFarbe)
+                   nStart = 2;
                do
                {
                    // Schleife für drei Richtungswechsel
