@@ -416,6 +416,10 @@ namespace aldenor.DGM
             {
                 CL_melbeVik_Punkt item = new CL_melbeVik_Punkt();
                 str = reader.ReadLine();
+                if (str.Split(chArray, StringSplitOptions.RemoveEmptyEntries).Length < 4)
+                {
+                    continue;
+                }
                 string[] strArray = str.Split(chArray, 2);
                 item.m_csPunktNr = strArray[0].Trim();
                 str = strArray[1].Trim();
@@ -660,7 +664,7 @@ namespace aldenor.DGM
         {
             get
             {
-                return Path.ChangeExtension(this.m_csPktPathName, melbeVikRes.FileExt_dge);
+                return Path.ChangeExtension(this.m_csMtqPathName, melbeVikRes.FileExt_dge);
             }
         }
 

@@ -6,7 +6,7 @@ namespace aldenor.DGM.Tests
 {
     // Multiquadratische Interpolation (CL_melbeVik_MULTIQUADRIC): Punkte lesen, Koeffizienten rechnen,
     // interpolieren, MTQ speichern/laden, Rasterdatei schreiben.
-    // Daten: misc/ebene.koo, 3 x 3 Punkte (Abstand 10) auf der Ebene Z = 100 + 0.1 X + 0.05 Y.
+    // Daten: misc/ebene.koo, 3 x 3 Punkte (Abstand 10) auf der Ebene Z = 100 + 0.1 X + 0.05 Y, am Ende eine Leerzeile.
     public class Test_Multiquadric
     {
         private static double Ebene(double dX, double dY) { return 100.0 + 0.1 * dX + 0.05 * dY; }
