@@ -339,6 +339,7 @@ namespace aldenor.DGM
                 CL_melbeVik_Punkt src = new CL_melbeVik_Punkt();
 
                 csZeile = PktCsv.ReadLine();
+                if (csZeile.Split(TRENNER, StringSplitOptions.RemoveEmptyEntries).Length < 4) continue;
                 p = csZeile.Split(TRENNER, 2);
                 src.m_csPunktNr = p[0].Trim();
 
@@ -407,6 +408,7 @@ namespace aldenor.DGM
                 CL_melbeVik_Punkt src = new CL_melbeVik_Punkt();
 
                 csZeile = GesPktCsv.ReadLine();
+                if (csZeile.Split(TRENNER, StringSplitOptions.RemoveEmptyEntries).Length < 4) continue;
                 p = csZeile.Split(TRENNER, 2);
                 src.m_csPunktNr = p[0].Trim();
 
@@ -730,7 +732,7 @@ namespace aldenor.DGM
 
             dist = Math.Sqrt(dh * dh + dr * dr);
 
-            if (dh == 0) rad = 2 * Math.PI;
+            if (dh == 0) rad = Math.PI / 2;
             else if (dr == 0) rad = 0;
             else rad = Math.Atan(dr / dh);
             rad -= (rw_ri * Math.PI / 200);
@@ -913,7 +915,7 @@ namespace aldenor.DGM
         public bool BvMuS_Calculate(bool bSaveToFile)
         {
             BvMuS(out m_dMittel, out m_dStdabw);
-            m_lGeoStatus = 1;
+            m_lGeoStatus |= 1;
             return Calculate(bSaveToFile);
         }
 
@@ -1711,7 +1713,7 @@ namespace aldenor.DGM
         public void BvMuS()
         {
             BvMuS(out m_dMittel, out m_dStdabw);
-            m_lGeoStatus = 1;
+            m_lGeoStatus |= 1;
         }
         public void BvMuS(out double dMittel_z, out double dStdabw_z)
         {
@@ -2795,19 +2797,30 @@ namespace aldenor.DGM
         public bool Trend_Load()
         {
             string dateipfad = Path.ChangeExtension(FileName_Pkt, ".trd");
+            if (!File.Exists(dateipfad)) return false;
 
             FileStream eingabe_datei = new FileStream(dateipfad, System.IO.FileMode.Open);
             BinaryReader reader = new BinaryReader(eingabe_datei);
             m_lGeoStatus &= ~(0x02);
             if (eingabe_datei != null)
             {
-                m_clTrend.m_nId = reader.ReadInt32();
-                m_clTrend.m_nMaske = reader.ReadInt32();
-                m_clTrend.m_nOrdnung = reader.ReadInt32();
-                for (int i = 0; i < 10; i++)
-                    m_clTrend.m_vdA[i] = reader.ReadDouble();
-                m_clTrend.m_dAlpha = reader.ReadDouble();
-                reader.Close();
+                try
+                {
+                    m_clTrend.m_nId = reader.ReadInt32();
+                    m_clTrend.m_nMaske = reader.ReadInt32();
+                    m_clTrend.m_nOrdnung = reader.ReadInt32();
+                    for (int i = 0; i < 10; i++)
+                        m_clTrend.m_vdA[i] = reader.ReadDouble();
+                    m_clTrend.m_dAlpha = reader.ReadDouble();
+                }
+                catch (EndOfStreamException)
+                {
+                    return false;
+                }
+                finally
+                {
+                    reader.Close();
+                }
 
                 m_lGeoStatus |= 0x02;
             }

@@ -19,7 +19,7 @@ namespace aldenor.DGM.Tests
         // zu berechnende Punkte; G5 liegt auf dem bekannten Punkt 6
         static readonly double[,] vdGes = { { 1050.5, 2050.25 }, { 1150.0, 2120.0 }, { 1240.0, 2170.5 }, { 1120.0, 2030.0 }, { 1100.0, 2100.0 } };
 
-        // 4 x 3 bekannte Punkte im Abstand 100 m (Nr X Y Z), zu berechnende Punkte (Nr X Y 0)
+        // 4 x 3 bekannte Punkte im Abstand 100 m (Nr X Y Z), zu berechnende Punkte (Nr X Y 0), je mit Leerzeile am Ende
         static CL_melbeVik_GeoStat NeuerJob(string csDir, Func<double, double, double> fZ)
         {
             using (StreamWriter w = new StreamWriter(Path.Combine(csDir, "Pkt.koo")))
@@ -28,11 +28,13 @@ namespace aldenor.DGM.Tests
                 for (double y = 2000.0; y <= 2200.0; y += 100.0)
                     for (double x = 1000.0; x <= 1300.0; x += 100.0)
                         w.WriteLine(string.Format(ci, "{0} {1:F3} {2:F3} {3:F4}", ++n, x, y, fZ(x, y)));
+                w.WriteLine();
             }
             using (StreamWriter w = new StreamWriter(Path.Combine(csDir, "Ges.koo")))
             {
                 for (int i = 0; i < vdGes.GetLength(0); i++)
                     w.WriteLine(string.Format(ci, "G{0}\t{1:F3}\t{2:F3}\t0.000", i + 1, vdGes[i, 0], vdGes[i, 1]));
+                w.WriteLine();
             }
 
             CL_melbeVik_GeoStat clGeo = new CL_melbeVik_GeoStat(TestHelfer.NeueApp(csDir));
@@ -93,6 +95,11 @@ namespace aldenor.DGM.Tests
             Assert.True(clGeo.ExportGesPkt(clErg));
             Assert.Equal(5, clErg.Count);
             Assert.Equal(clGeo.GesPunkte[4].Koordinaten.Z, clErg[4].Koordinaten.Z, 9);
+            // mit Begrenzung nach oben
+            clErg = new CL_melbeVik_Punkte();
+            Assert.True(clGeo.ExportGesPkt(clErg, false, true, 0.0, 75.0));
+            Assert.Equal(75.0, clErg[2].Koordinaten.Z);
+            Assert.Equal(clGeo.GesPunkte[0].Koordinaten.Z, clErg[0].Koordinaten.Z, 9);
         }
 
         // ab 20 zu berechnenden Punkten werden die Höhen der Simulation (Verfahren 1) transformiert und wieder
@@ -142,8 +149,22 @@ namespace aldenor.DGM.Tests
             // Rechnen mit dem geladenen Trend
             clGeo2.Parameter.m_nVerf = 2;
             Assert.True(clGeo2.Calculate(false));
+            double[] vdZ = new double[5];
             for (int i = 0; i < 5; i++)
-                Assert.InRange(clGeo2.GesPunkte[i].Koordinaten.Z, Flaeche(vdGes[i, 0], 0) - 0.5, Flaeche(vdGes[i, 0], 0) + 0.5);
+            {
+                vdZ[i] = clGeo2.GesPunkte[i].Koordinaten.Z;
+                Assert.InRange(vdZ[i], Flaeche(vdGes[i, 0], 0) - 0.5, Flaeche(vdGes[i, 0], 0) + 0.5);
+            }
+            // mit Mittel und Streuung vorweg bleibt der Trend in Kraft
+            Assert.True(clGeo2.BvMuS_Calculate(false));
+            for (int i = 0; i < 5; i++)
+                Assert.Equal(vdZ[i], clGeo2.GesPunkte[i].Koordinaten.Z, 9);
+
+            // ohne Trenddatei und mit zu kurzer Trenddatei: kein Trend
+            CL_melbeVik_GeoStat clGeo3 = NeuerJob(TestHelfer.NeuerOrdner(), Flaeche);
+            Assert.False(clGeo3.Trend_Load());
+            File.WriteAllBytes(Path.ChangeExtension(clGeo3.FileName_Pkt, ".trd"), new byte[20]);
+            Assert.False(clGeo3.Trend_Load());
 
             // Ebene in x und y (Rauschen unter 1 cm): der volle Trend ist der beste
             csDir = TestHelfer.NeuerOrdner();
@@ -234,6 +255,28 @@ namespace aldenor.DGM.Tests
 
             Assert.True(clGeo.Calculate(false));
             Assert.InRange(clGeo.GesPunkte[0].Koordinaten.Z, 97.0, 103.0);
+        }
+
+        // anisotrope Reichweiten, lange Achse nach Norden: Paare mit gleicher Y-Koordinate liegen quer dazu,
+        // wie Paare, deren Y um Bruchteile eines Millimeters abweicht
+        [Fact]
+        public void AnisotropeReichweiten_PaareGleicherY()
+        {
+            double[] vdZ = new double[5];
+            for (int k = 0; k < 2; k++)
+            {
+                CL_melbeVik_GeoStat clGeo = NeuerJob(TestHelfer.NeuerOrdner(), Flaeche);
+                for (int i = 0; i < clGeo.Punkte.Count; i++)
+                    clGeo.Punkte[i].Koordinaten.Y += k * 0.0001 * (i % 4);
+                Gauss(clGeo, 2);
+                clGeo.Parameter.m_vdRwMin[0] = 100.0;
+                Assert.True(clGeo.Calculate(false));
+                for (int i = 0; i < 5; i++)
+                {
+                    if (k == 0) vdZ[i] = clGeo.GesPunkte[i].Koordinaten.Z;
+                    else Assert.Equal(vdZ[i], clGeo.GesPunkte[i].Koordinaten.Z, 3);
+                }
+            }
         }
 
         [Fact]
